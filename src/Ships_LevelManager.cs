@@ -292,4 +292,48 @@ public partial class Ships_LevelManager : MonoBehaviour {
 		playerShip.forward = new Vector3(targetPos.normalized.x,0,targetPos.normalized.z);
 		(GameObject.FindGameObjectWithTag("SceneStatus").GetComponent(typeof(Ships_SceneStatus)) as Ships_SceneStatus).SetSeaWithPlayerPos();
 	}
+	
+	/// <summary>
+	/// Stage 0 follows the route's checkpoints, stage 1 is the timed stop at the mission's dock and
+	/// stage 2 is the win.
+	/// </summary>
+	private void LevelManage() {
+		if(stage==0)
+			FollowCheckPonit();
+		else if(stage==1)
+			FinishPoint(true,6);
+		else if(stage==2)
+			successed=true;
+	}
+	
+	/// <summary>
+	/// Shows the result once; when it is pressed a win goes back to the mission select and a loss
+	/// puts the ship back at its last checkpoint and carries on.
+	/// </summary>
+	private void DoEndGame() {
+		if(!winlose.guiTrans.gameObject.activeSelf) {
+			winlose.guiTrans.gameObject.SetActive(true);
+			winlose.SetTexture(successed ? 0 : 1);
+			if(successed)
+				PlayerPrefs.SetInt("Successed"+(dockNum+1),1);
+		}
+		if(!winlose.pressed)
+			return;
+		winlose.pressed=false;
+		if(successed) {
+			((Ships_Returner)GameObject.FindWithTag("Returner").GetComponent(typeof(Ships_Returner))).LoadLevelNow("MissionSelect");
+			return;
+		}
+		if(stage==0)
+			RestoreCheckPoint();
+		else
+			RestoreStagePos();
+		shipStatus.isSinking=false;
+		failed=false;
+		shipStatus.moveSpeed=shipStatus.trueSpeed=0;
+		((Wars_ShipController)playerShip.GetComponent(typeof(Wars_ShipController))).SetSpeed(0);
+		winlose.guiTrans.gameObject.SetActive(false);
+		arrow.gameObject.SetActive(true);
+		areaBox.gameObject.SetActive(true);
+	}
 }
