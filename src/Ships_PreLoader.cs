@@ -50,6 +50,20 @@ public class Ships_PreLoader : MonoBehaviour
 
 	private float timer;
 	
+	public virtual void Update()
+	{
+		textLoading.text = textString + "   " + (loaded/totalObjects*100).ToString("F0") + "%";
+		if(loadingBar!=null)
+		{
+			Rect barInset = loadingBar.pixelInset;
+			barInset.width = barMax*loaded/totalObjects;
+			loadingBar.pixelInset = barInset;
+		}
+		// The overlay goes once every part has reported and the released children are out.
+		if(loaded>=totalObjects && released)
+			Destroy(gameObject);
+	}
+	
 	public virtual void SceneIsReady()
 	{
 		// Called once per loaded part; each call raises the percentage.

@@ -47,6 +47,22 @@ public class Ships_SceneStatus : UnityEngine.MonoBehaviour {
     private UnityEngine.Vector3[] verts;
     private int size;
     private UnityEngine.Vector2[] seaPos;
+    public virtual void Start() {
+        // Each plane's starting x and z is its offset from the grid centre for SetSeaWithPlayerPos.
+        seaPos = new UnityEngine.Vector2[seaPlanes.Length];
+        for (var i = 0; i < seaPlanes.Length; i++) {
+            seaPos[i] = new UnityEngine.Vector2(seaPlanes[i].position.x, seaPlanes[i].position.z);
+        }
+        skyboxUse = new UnityEngine.Material[3];
+        turnBarValue = turningBar[0].pixelInset.width;
+        indicatePos = turnIndicator[1].pixelInset.x;
+        if (!select) {
+            StartLevel();
+            if ((UnityEngine.GameObject.FindWithTag("PreLoader") != null)) {
+                UnityEngine.GameObject.FindWithTag("PreLoader").GetComponent<Ships_PreLoader>().SceneIsReady();
+            }
+        }
+    }
     public virtual void Update() {
         // Update later divides 5 by waveLength for the shader scale factor, so zero is replaced by
         // a small positive value before that division.

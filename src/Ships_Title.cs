@@ -161,6 +161,10 @@ public class Ships_Title : MonoBehaviour {
         }
     }
 
+    public void Start() {
+        InitializeTitle(GameObject.FindGameObjectWithTag("Returner").GetComponent<Ships_Returner>().blackScreen);
+    }
+
     public void InitializeTitle(GUITexture black) {
         blackScreen = black;
         Vector3 _blackPos = blackScreen.transform.position;

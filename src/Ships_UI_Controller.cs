@@ -14,6 +14,10 @@ public class Ships_UI_Controller : MonoBehaviour {
 	private Rect touchRect;
 	
 	
+	public void  Start (){
+		SetUpController();
+	}
+
 	/// <summary>
 	/// Scales the root panel to two fifths of screen height and scales its width, the knob and the
 	/// drag range by the same factor, then anchors the panel to the lower right corner.

@@ -34,6 +34,10 @@ namespace UnityEngine
 
         public static void Destroy(Object o) { if (o is not null) Engine.destroyQueue.Add(o); }
 
+        /// <summary>The active, enabled-or-not components of a type in the scene, in creation order.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Engine.behaviours.OfType<T>().Where(c => !c.destroyed && !c.gameObject.isAsset && c.gameObject.activeInHierarchy).ToArray();
+
         public static Object Instantiate(Object original) => Engine.Clone(original, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
             Engine.Clone(original, position, rotation);
@@ -72,6 +76,8 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
+        public T GetComponentInChildren<T>() where T : Component =>
+            Engine.Tree(this).Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c is not null);
 
         public Component AddComponent(Type type)
         {
@@ -257,6 +263,14 @@ namespace UnityEngine
             return obj;
         }
         public static void RegisterResource(string path, Object asset) => resources[path] = asset;
+
+        /// <summary>Builds assets as a scene is built: no Awake while their fields are being set.</summary>
+        public static void BuildAssets(Action build)
+        {
+            loading = true;
+            try { build(); }
+            finally { loading = false; }
+        }
 
         internal static void RequestLoad(string name) => pendingLevel = name;
 
