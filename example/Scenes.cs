@@ -131,7 +131,7 @@ public static class Scenes
         st.turnLag = 2;
         st.maxAccel = 2;
         st.accRate = 20;
-        st.resistance = 2;
+        st.resistance = 10;
         st.maxPanX = st.maxPanZ = 5;
         st.bigShip = index >= 5;
         st.mainHP = 100;
@@ -313,7 +313,7 @@ public static class Scenes
         s.shipsUse = Many(11, i => Obj("Model " + ScenesName(i), null, i == 0 ? 0 : 80).transform);
         s.barGUI = Tex("ShipBar", 0.5f, 0.5f, 1000, 400);
         s.logoGUI = Tex("FreeModeLogo", 0.5f, 0.9f, 500, 120);
-        s.nextGUI = new[] { Button("ArrowLeft", 0.1f, 0.5f, 69, 69), Button("ArrowRight", 0.9f, 0.5f, 69, 69) };
+        s.nextGUI = new[] { Button("PreviousShip", 0.1f, 0.5f, 69, 69), Button("NextShip", 0.9f, 0.5f, 69, 69) };
         s.barTexture = Many(11, i => Blank("Bar " + ScenesName(i)));
         s.shipsName = Text("ShipName", 0.5f, 0.2f);
         s.names = (string[])ShipNames.Clone();

@@ -615,9 +615,8 @@ public virtual void Update(){
 				Vector3 pos = shipsUse[selectNum].position;
 				pos.x = tmp;
 				shipsUse[selectNum].position = pos;
-			
-				readyToSelect = true;
 			}
+			readyToSelect = true;
 		}
 
 		for (int i = 0; i < 2; i++){
