@@ -52,6 +52,8 @@ public class Host
                     Input.SetKeys(new KeyCode[0]);
                     break;
                 case "button":
+                    // "Mouse X" and "Mouse Y" are names of two words.
+                    if (a[1] == "Mouse") a = new[] { a[0], a[1] + " " + a[2] }.Concat(a.Skip(3)).ToArray();
                     Input.SetAxes(new Dictionary<string, float> { [a[1]] = Num(a, 2, 1) });
                     Frames(Int(a, 3, 1));
                     Input.SetAxes(new Dictionary<string, float>());
@@ -82,7 +84,21 @@ public class Host
 
     public void Frames(int n)
     {
-        for (int i = 0; i < n && !Quitting; i++) Engine.Frame();
+        for (int i = 0; i < n && !Quitting; i++)
+        {
+            foreach (var t in touching.ToList())
+            {
+                var message = t.Left == t.Total ? "OnCollisionEnter" : "OnCollisionStay";
+                Touches(t, message);
+                t.Left--;
+            }
+            Engine.Frame();
+            foreach (var t in touching.Where(t => t.Left == 0).ToList())
+            {
+                Touches(t, "OnCollisionExit");
+                touching.Remove(t);
+            }
+        }
     }
 
     GameObject Named(string name)
@@ -170,21 +186,29 @@ public class Host
         };
     }
 
+    class Touching
+    {
+        public Collider A, B;
+        public int Total, Left;
+    }
+
+    readonly List<Touching> touching = new List<Touching>();
+
+    void Touches(Touching t, string message)
+    {
+        if (t.A == null || t.B == null) return;
+        Send(t.A.gameObject, message, Contact(t.A, t.B));
+        Send(t.B.gameObject, message, Contact(t.B, t.A));
+    }
+
+    /// <summary>The physics engine's part: the two objects touch during the next n frames.</summary>
     void Collide(string a, string b, int n)
     {
         GameObject ga = Named(a), gb = Named(b);
         if (ga == null || gb == null) return;
         Collider ca = ColliderOf(ga), cb = ColliderOf(gb);
-        if (ca == null || cb == null) { output.WriteLine("no collider"); return; }
-        for (int k = 0; k < n && !Quitting; k++)
-        {
-            var message = k == 0 ? "OnCollisionEnter" : "OnCollisionStay";
-            Send(ca.gameObject, message, Contact(ca, cb));
-            Send(cb.gameObject, message, Contact(cb, ca));
-            Frames(1);
-        }
-        Send(ca.gameObject, "OnCollisionExit", Contact(ca, cb));
-        Send(cb.gameObject, "OnCollisionExit", Contact(cb, ca));
+        if (ca == null || cb == null) output.WriteLine("no collider");
+        else touching.Add(new Touching { A = ca, B = cb, Total = n, Left = n });
     }
 
     void Look()

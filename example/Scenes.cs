@@ -143,6 +143,7 @@ public static class Scenes
 
         var ctl = root.AddComponent<Wars_ShipController>();
         ctl.enabled = false;
+        ctl.camDis = 30;
         var pivot = Obj("ChasePivot", root.transform, 0, 3, 0);
         ctl.useCam = new[]
         {
