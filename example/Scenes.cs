@@ -311,11 +311,11 @@ public static class Scenes
         MainCamera(-100);
         var s = Obj("SelectShips").AddComponent<Ships_SelectShips>();
         s.blackScreen = Tex("BlackScreen", 0.5f, 0.5f, Screen.width + 2, Screen.height + 2, alpha: 1);
-        s.shipsUse = Many(11, i => Obj("Model " + ScenesName(i), null, i == 0 ? 0 : 80).transform);
+        s.shipsUse = Many(11, i => Obj("Model " + ShipNames[i], null, i == 0 ? 0 : 80).transform);
         s.barGUI = Tex("ShipBar", 0.5f, 0.5f, 1000, 400);
         s.logoGUI = Tex("FreeModeLogo", 0.5f, 0.9f, 500, 120);
         s.nextGUI = new[] { Button("PreviousShip", 0.1f, 0.5f, 69, 69), Button("NextShip", 0.9f, 0.5f, 69, 69) };
-        s.barTexture = Many(11, i => Blank("Bar " + ScenesName(i)));
+        s.barTexture = Many(11, i => Blank("Bar " + ShipNames[i]));
         s.shipsName = Text("ShipName", 0.5f, 0.2f);
         s.names = (string[])ShipNames.Clone();
         s.concan = new[] { Button("Confirm", 0.8f, 0.1f, 150, 60), Button("Cancel", 0.9f, 0.1f, 150, 60) };
@@ -336,8 +336,6 @@ public static class Scenes
         s.goToShop = new[] { Button("ShopYes", 0.4f, 0.4f, parent: s.displayText.transform), Button("ShopNo", 0.6f, 0.4f, parent: s.displayText.transform) };
         s.perloader = LoadingOverlay("LoadingOverlay", false).transform;
     }
-
-    static string ScenesName(int i) => ShipNames[i];
 
     // ---------- sailing scenes ----------
 

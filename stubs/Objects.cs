@@ -356,8 +356,9 @@ namespace UnityEngine
         {
             var m = Find(c.GetType(), name, 0);
             if (m == null) return;
+            // As in Unity, a script's exception is logged and the other scripts go on.
             try { m.Invoke(c, null); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            catch (TargetInvocationException e) { Output($"Exception in {c.GetType().Name}.{name}: {e.InnerException.Message}"); }
         }
 
         internal static void AwakeOne(Component c)

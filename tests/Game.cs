@@ -15,7 +15,7 @@ public class Game
     /// <summary>Starts the game in a scene with these saved preferences ("Key=1", "Key=0.5f").</summary>
     public Game(string scene, params string[] prefs)
     {
-        var file = Path.GetTempFileName();
+        var file = Path.Combine(Path.GetTempPath(), "ships-test-prefs.txt");
         File.WriteAllLines(file, prefs.Select(p =>
         {
             var kv = p.Split('=');
