@@ -124,7 +124,7 @@ public class Host
 
     void Send(GameObject go, string message, object arg = null)
     {
-        if (go != null) Engine.Send(go, message, arg, true);
+        if (go != null) Engine.Send(go, message, arg);
     }
 
     void Click(string name)
@@ -141,7 +141,9 @@ public class Host
         Send(go, "OnMouseDown");
         Send(go, "OnMouseUp");
         Send(go, "OnMouseUpAsButton");
+        Input.SetMouseButton(0, true);
         Frames(1);
+        Input.SetMouseButton(0, false);
     }
 
     void Drag(string name, float dx)

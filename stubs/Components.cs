@@ -151,8 +151,8 @@ namespace UnityEngine
     {
         public bool isKinematic;
         public bool freezeRotation;
-        public bool IsSleeping { get; private set; }
-        public void WakeUp() => IsSleeping = false;
+        /// <summary>No physics runs here, so there is no sleeping body to wake.</summary>
+        public void WakeUp() { }
     }
 
     public struct ContactPoint

@@ -90,8 +90,8 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public void SendMessage(string method) => Engine.Send(this, method, null, true);
-        public void SendMessage(string method, object value) => Engine.Send(this, method, value, true);
+        public void SendMessage(string method) => Engine.Send(this, method, null);
+        public void SendMessage(string method, object value) => Engine.Send(this, method, value);
 
         public GUITexture guiTexture => GetComponent<GUITexture>();
         public GUIText guiText => GetComponent<GUIText>();
@@ -325,18 +325,15 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a message to every component of the object that has the method.</summary>
-        public static bool Send(GameObject go, string method, object arg, bool activeOnly)
+        public static void Send(GameObject go, string method, object arg)
         {
-            bool any = false;
             foreach (var c in go.components.ToList())
             {
                 if (c.destroyed) continue;
                 var m = Find(c.GetType(), method, arg == null ? 0 : 1);
                 if (m == null) continue;
-                any = true;
                 m.Invoke(c, arg == null ? null : new[] { arg });
             }
-            return any;
         }
 
         static bool Runs(Component c) =>

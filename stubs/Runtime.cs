@@ -32,7 +32,6 @@ namespace UnityEngine
     {
         public Vector2 position;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     public enum KeyCode
@@ -83,7 +82,6 @@ namespace UnityEngine
         public static bool GetButtonUp(string b) => Value(axes, b) == 0 && Value(lastAxes, b) != 0;
         public static float GetAxis(string a) => Value(axes, a);
         public static float GetAxisRaw(string a) => Value(axes, a);
-        public static bool GetMouseButton(int b) => mouse[b];
         public static bool GetMouseButtonDown(int b) => mouse[b] && !lastMouse[b];
         public static int touchCount => touches.Count;
         public static Touch GetTouch(int i) => touches[i];
@@ -168,13 +166,11 @@ namespace UnityEngine
 
     public static class Physics
     {
-        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+        // No collisions are simulated, so only Unity's check of the layer numbers is left to do.
         public static void IgnoreLayerCollision(int a, int b)
         {
             if (a < 0 || a > 31 || b < 0 || b > 31) throw new ArgumentException("Layer numbers must be between 0 and 31");
-            ignored.Add((a, b));
         }
-        public static bool GetIgnoreLayerCollision(int a, int b) => ignored.Contains((a, b)) || ignored.Contains((b, a));
     }
 
     public struct LayerMask
