@@ -60,11 +60,12 @@ public class Host
                     break;
                 case "click": Click(a[1]); break;
                 case "drag": Drag(a[1], Num(a, 2, 0)); break;
-                case "touch": Touch(Num(a, 1, 0), Num(a, 2, 0), Int(a, 3, 1), Num(a, 4, 0)); break;
+                case "touch": Touch(Num(a, 1, 0), Num(a, 2, 0), Int(a, 3, 1), Num(a, 4, 0), Num(a, 5, 0)); break;
                 case "tilt": Input.acceleration = new Vector3(Num(a, 1, 0), Num(a, 2, 0), Num(a, 3, 0)); break;
                 case "collide": Collide(a[1], a[2], Int(a, 3, 1)); break;
                 case "look": Look(); break;
-                case "where": Where(a[1]); break;
+                // Object names may hold spaces (Main Camera, Pilot Boat(Clone)).
+                case "where": Where(string.Join(" ", a.Skip(1))); break;
                 case "prefs":
                     foreach (var p in PlayerPrefs.All)
                         output.WriteLine(p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture));
@@ -160,11 +161,12 @@ public class Host
         Frames(1);
     }
 
-    void Touch(float x, float y, int n, float dy)
+    void Touch(float x, float y, int n, float dy, float dx)
     {
         for (int k = 0; k <= n && !Quitting; k++)
         {
-            var pos = new Vector2(x, y + dy * Math.Min(k, n - 1) / Math.Max(1, n - 1));
+            float moved = (float)Math.Min(k, n - 1) / Math.Max(1, n - 1);
+            var pos = new Vector2(x + dx * moved, y + dy * moved);
             var phase = k == 0 ? TouchPhase.Began : k == n ? TouchPhase.Ended : TouchPhase.Moved;
             Input.SetTouches(new[] { new UnityEngine.Touch { position = pos, phase = phase } });
             Input.mousePosition = pos;
@@ -176,7 +178,7 @@ public class Host
     }
 
     static Collider ColliderOf(GameObject go) =>
-        go.GetComponentInChildren<Collider>();
+        go.GetComponentsInChildren<Collider>().FirstOrDefault();
 
     static Collision Contact(Collider self, Collider other)
     {
@@ -216,6 +218,12 @@ public class Host
     void Look()
     {
         output.WriteLine("scene " + Engine.LoadedLevel);
+        output.WriteLine(FormattableString.Invariant(
+            $"fog {(RenderSettings.fog ? "on" : "off")} colour {RenderSettings.fogColor} end {RenderSettings.fogEndDistance:F0}"));
+        foreach (var light in UnityEngine.Object.FindObjectsOfType<Light>())
+            output.WriteLine(FormattableString.Invariant($"light {light.name} intensity {light.intensity:F2}"));
+        var sky = Camera.main?.GetComponent<Skybox>();
+        if (sky != null) output.WriteLine("sky " + (sky.material?.name ?? "none"));
         foreach (var gui in UnityEngine.Object.FindObjectsOfType<GUIElement>())
         {
             if (!gui.enabled) continue;
@@ -225,7 +233,7 @@ public class Host
             {
                 var r = x.GetScreenRect();
                 output.WriteLine(FormattableString.Invariant(
-                    $"texture {x.name} [{x.texture?.name}] alpha {x.color.a:F2} inset ({x.pixelInset.x:F0}, {x.pixelInset.y:F0}, {x.pixelInset.width:F0}, {x.pixelInset.height:F0}) screen ({r.x:F0}, {r.y:F0})"));
+                    $"texture {x.name} [{x.texture?.name}] colour {x.color} inset ({x.pixelInset.x:F0}, {x.pixelInset.y:F0}, {x.pixelInset.width:F0}, {x.pixelInset.height:F0}) screen ({r.x:F0}, {r.y:F0})"));
             }
         }
     }
@@ -240,5 +248,11 @@ public class Host
         if (s != null)
             output.WriteLine(FormattableString.Invariant(
                 $"speed {s.moveSpeed:F2} target {s.trueSpeed:F2} turn {s.turnAngle:F2} rudder {s.trueTurnAngle:F2} sinking {s.isSinking}"));
+        foreach (var p in go.GetComponentsInChildren<ParticleSystem>())
+            output.WriteLine(FormattableString.Invariant($"particles {p.name} rate {p.emissionRate:F2}"));
+        foreach (var e in go.GetComponentsInChildren<ParticleEmitter>())
+            output.WriteLine(FormattableString.Invariant($"emitter {e.name} emit {e.emit} min {e.minEmission:F2} max {e.maxEmission:F2}"));
+        foreach (var f in go.GetComponentsInChildren<LensFlare>())
+            output.WriteLine(FormattableString.Invariant($"flare {f.name} enabled {f.enabled} brightness {f.brightness:F2}"));
     }
 }

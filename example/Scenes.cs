@@ -1,5 +1,7 @@
-// The scenes and assets that Unity would load from the project, built in code as shared/SCENES.md
-// lists them: blank placeholder textures, plain insets and the fields each script reads.
+// The scenes and assets that Unity would load from the project, built in code: the menus (Logo,
+// Title, News, MissionSelect, FreeSelects, an empty Shop), the sailing scenes (Demo, harbour01,
+// Tutorial) and the assets they share (the prefab data, the ship prefabs, the chain link), with
+// blank placeholder textures, plain insets and the fields each script reads.
 using System;
 using UnityEngine;
 
@@ -158,14 +160,7 @@ public static class Scenes
         ctl.shipWheel = Obj("Wheel", ctl.topStruct).transform;
 
         var hull = Obj("Hull", root.transform);
-        var fl = hull.AddComponent<Ships_floating>();
-        fl.front = Obj("Front", hull.transform, 0, 0, 10).transform;
-        fl.back = Obj("Back", hull.transform, 0, 0, -10).transform;
-        fl.sideL = Obj("SideL", hull.transform, -4, 0, 0).transform;
-        fl.sideR = Obj("SideR", hull.transform, 4, 0, 0).transform;
-        fl.frontWave = new[] { Spray("SprayL", hull.transform, -2), Spray("SprayR", hull.transform, 2) };
-        hull.AddComponent<Wars_Hitbox>();
-        hull.AddComponent<BoxCollider>().size = new Vector3(8, 4, 20);
+        Hull(hull, new Vector3(8, 4, 20)).frontWave = new[] { Spray("SprayL", hull.transform, -2), Spray("SprayR", hull.transform, 2) };
 
         var wake = Obj("Wake", root.transform, 0, 0, -10);
         wake.AddComponent<ParticleEmitter>().maxEmission = 40;
@@ -190,6 +185,20 @@ public static class Scenes
             ctl.chain = chain;
         }
         return root;
+    }
+
+    /// <summary>A hull's floating probes at its bow, stern and sides, its hitbox and its box.</summary>
+    static Ships_floating Hull(GameObject hull, Vector3 size)
+    {
+        var fl = hull.AddComponent<Ships_floating>();
+        fl.front = Obj("Front", hull.transform, 0, 0, size.z / 2).transform;
+        fl.back = Obj("Back", hull.transform, 0, 0, -size.z / 2).transform;
+        fl.sideL = Obj("SideL", hull.transform, -size.x / 2, 0, 0).transform;
+        fl.sideR = Obj("SideR", hull.transform, size.x / 2, 0, 0).transform;
+        fl.frontWave = new ParticleEmitter[0];
+        hull.AddComponent<Wars_Hitbox>();
+        hull.AddComponent<BoxCollider>().size = size;
+        return fl;
     }
 
     static ParticleEmitter Spray(string name, Transform parent, float side)
@@ -294,7 +303,7 @@ public static class Scenes
         MainCamera();
         Returner();
         var m = Obj("Missions").AddComponent<Ships_Missions>();
-        m.missions = Many(8, i => Button("Mission" + (i + 1), 0.2f + 0.2f * (i % 4), 0.6f - 0.3f * (i / 4), 250, 200, returnType: true,
+        m.missions = Many(8, i => Button("Mission" + (i + 1), 0.2f + 0.2f * (i % 4), 0.6f - 0.3f * (i / 4), 250, 200, returnType: true, usePress: true,
             textures: new[] { "Mission" + (i + 1), "Mission" + (i + 1) + " selected", "Mission" + (i + 1) + " locked" }));
         m.homeButton = Button("Home", 0.05f, 0.95f, 80, 80);
         m.backGround = Tex("Background", 0.5f, 0.5f, 1920, 1080);
@@ -341,6 +350,7 @@ public static class Scenes
 
     static void Sailing(string scene)
     {
+        RenderSettings.fog = true;
         var status = Obj("SceneStatus", tag: "SceneStatus").AddComponent<Ships_SceneStatus>();
         var cam = MainCamera();
         var look = cam.gameObject.AddComponent<Ships_MouseLook>();
@@ -438,7 +448,6 @@ public static class Scenes
     static GameObject ComputerShip(string name, Vector3 pos, float heading, params int[] routes)
     {
         var root = Obj(name, null, pos.x, pos.y, pos.z);
-        root.transform.eulerAngles = new Vector3(0, heading, 0);
         Obj(name, root.transform, 0, 5, 0);
         var st = root.AddComponent<Wars_ShipStatus>();
         st.maxSpeed = 12;
@@ -451,9 +460,9 @@ public static class Scenes
         st.bigShip = true;
         root.AddComponent<Ships_Navigation>().routeUse = routes;
         root.AddComponent<Wars_ShipManager>();
-        var hull = Obj(name + "Hull", root.transform);
-        hull.AddComponent<Wars_Hitbox>();
-        hull.AddComponent<BoxCollider>().size = new Vector3(12, 6, 40);
+        Hull(Obj(name + "Hull", root.transform), new Vector3(12, 6, 40));
+        // Turned once its children are on, so that they turn with it.
+        root.transform.eulerAngles = new Vector3(0, heading, 0);
         return root;
     }
 
@@ -484,8 +493,8 @@ public static class Scenes
             new Ships_AreaEvent { eventPos = Obj("NoGoZone", null, 10, 0, 120).transform, eventRadius = 25, limitSpeed = 0 },
         };
         ins.numTex = Many(10, i => Blank("digit" + i));
-        ins.numberGUI = Many(3, i => Tex("LimitDigit" + i, 0.05f + 0.03f * i, 0.8f, 30, 45));
-        ins.speedGUI = Tex("SpeedLimit", 0, 1, 256, 128);
+        ins.numberGUI = Many(3, i => Off(Tex("LimitDigit" + i, 0.11f - 0.03f * i, 0.8f, 30, 45)));
+        ins.speedGUI = Off(Tex("SpeedLimit", 0, 1, 256, 128));
         ins.obtGUI = Off(Tex("NoGoWarning", 0.5f, 0.7f, 300, 80));
         ins.marker = Off(Tex("ShipMarker", 0.5f, 0.5f, 60, 60));
         ins.danger = Off(Tex("Danger", 0.5f, 0.8f, 300, 80));

@@ -101,6 +101,21 @@ public class Ships_Instruction : MonoBehaviour
 			if (!obtSelect) lastObt=false;
 			obtSelect=false;
 		}
+		
+		// The speed sign shows the selected zone's limit: ones in numberGUI[0], tens in [1] and
+		// hundreds in [2]. It is hidden while no zone holds the player.
+		if (selectSpd<eventObj.Length){
+			int limit=Mathf.RoundToInt(eventObj[selectSpd].limitSpeed);
+			speedGUI.enabled=true;
+			for (int i=0;i<numberGUI.Length;i++){
+				numberGUI[i].texture=numTex[limit%10];
+				numberGUI[i].enabled=true;
+				limit/=10;
+			}
+		}else if (speedGUI.enabled){
+			speedGUI.enabled=false;
+			for (int i=0;i<numberGUI.Length;i++) numberGUI[i].enabled=false;
+		}
 	}
 	
 	/// <summary>

@@ -734,10 +734,10 @@ public virtual void Update(){
 			CheckLeftRightButton();
 		}
 		
-		// Confirm needs readyToSelect, so it is ignored while the ship is still far from centre.
-		// It then opens the day/night choice.
+		// Confirm needs readyToSelect, so it is ignored while the ship is still far from centre,
+		// and an unlocked ship. It then opens the day/night choice.
 		if (Input.GetButtonDown("Confirm") || concan[0].pressed){
-			if (readyToSelect && !changeLevel){
+			if (readyToSelect && !changeLevel && !locked){
 				PlayerPrefs.SetInt("Ships", selectNum);
 				loadScene = "Demo";
 				

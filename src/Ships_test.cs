@@ -182,17 +182,6 @@ public class Ships_test : MonoBehaviour
             for (int i = 0; i < size; i++)
             {
                 float num = Vector2.Distance(new Vector2(vector.x, vector.z), new Vector2(verts[i].x, verts[i].z));
-                // Seeds slots 1 to 3 with vertex 0 so later vertices have real distances to
-                // compare against.
-                if (i == 0)
-                {
-                    array2[1] = i;
-                    array[1] = num;
-                    array2[2] = i;
-                    array[2] = num;
-                    array2[3] = i;
-                    array[3] = num;
-                }
                 if (num < array[0])
                 {
                     if (array[0] < array[1])
@@ -319,12 +308,11 @@ public class Ships_test : MonoBehaviour
 
     /// <summary>
     /// Analytic height from scene wave settings alone, with no mesh lookup; planeUnit is not read.
-    /// The z wave shares the x phase, so its crests run diagonally.
     /// </summary>
     public virtual float GetHeightofOcean(Vector3 point, float timeScale, float planeUnit)
     {
         float num = timeScale;
         num += point.x / sceneStatus.waveLength * 5f;
-        return (Mathf.Sin(num / 5f * 360f * 0.017453292f) + Mathf.Sin((num + point.z / sceneStatus.waveLength * 5f) / 5f * 360f * 0.017453292f)) * 0.5f * sceneStatus.am + sceneStatus.seaHeight;
+        return (Mathf.Sin(num / 5f * 360f * 0.017453292f) + Mathf.Sin((timeScale + point.z / sceneStatus.waveLength * 5f) / 5f * 360f * 0.017453292f)) * 0.5f * sceneStatus.am + sceneStatus.seaHeight;
     }
 }

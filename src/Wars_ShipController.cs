@@ -261,7 +261,7 @@ public class Wars_ShipController : MonoBehaviour
 							isPumps = true;
 				}
 			}
-			if(Input.GetKey(KeyCode.G))
+			if(usePumps && Input.GetKey(KeyCode.G))
 				isPumps = true;
 			if(anchor != null && Input.GetButton ("AnchorDown"))
 			{

@@ -18,7 +18,6 @@ namespace UnityEngine
         public void SetColor(string n, Color c) => colors[n] = c;
         public Color GetColor(string n) => colors.TryGetValue(n, out var c) ? c : new Color(1, 1, 1, 1);
         public void SetFloat(string n, float f) => floats[n] = f;
-        public float GetFloat(string n) => floats.TryGetValue(n, out var f) ? f : 0;
         public void SetTexture(string n, Texture t) => textures[n] = t;
         public Texture GetTexture(string n) => textures.TryGetValue(n, out var t) ? t : null;
     }
@@ -104,7 +103,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material sharedMaterial;
-        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
     }
 
     public class LineRenderer : Renderer
@@ -166,12 +164,10 @@ namespace UnityEngine
         public Collider collider;
         public ContactPoint[] contacts;
         public Transform transform => collider.transform;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public class Collider : Component
     {
-        public bool enabled = true;
         public virtual bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { hit = default; return false; }
         public virtual Vector3 ClosestPoint(Vector3 p) => transform.position;
     }

@@ -13,9 +13,6 @@ namespace UnityEngine
         public HeaderAttribute(string header) { }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
-
     public class Object
     {
         internal bool destroyed;
@@ -30,7 +27,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => o is Object ob ? this == ob : o is null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static void Destroy(Object o) { if (o is not null) Engine.destroyQueue.Add(o); }
 
@@ -38,7 +34,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Component =>
             Engine.behaviours.OfType<T>().Where(c => !c.destroyed && !c.gameObject.isAsset && c.gameObject.activeInHierarchy).ToArray();
 
-        public static Object Instantiate(Object original) => Engine.Clone(original, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
             Engine.Clone(original, position, rotation);
     }
@@ -51,7 +46,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -76,8 +70,8 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
-        public T GetComponentInChildren<T>() where T : Component =>
-            Engine.Tree(this).Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c is not null);
+        public T[] GetComponentsInChildren<T>() where T : Component =>
+            Engine.Tree(this).Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>().Where(c => !c.destroyed)).ToArray();
 
         public Component AddComponent(Type type)
         {
@@ -119,8 +113,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public Component GetComponent(string type) => gameObject.GetComponent(type);
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-        public void SendMessage(string method) => gameObject.SendMessage(method);
-        public void SendMessage(string method, object value) => gameObject.SendMessage(method, value);
 
         public GUITexture guiTexture => gameObject.guiTexture;
         public GUIText guiText => gameObject.guiText;
@@ -188,8 +180,6 @@ namespace UnityEngine
         static float Div(float a, float b) => b == 0 ? a : a / b;
 
         public Transform root => parentT is null ? this : parentT.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
 
         public Transform Find(string path)
         {
@@ -282,6 +272,7 @@ namespace UnityEngine
             allObjects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(c => c.destroyed);
             LoadedLevel = name;
+            RenderSettings.Reset();
             loading = true;
             try { SceneBuilder(name); }
             finally { loading = false; }
@@ -394,7 +385,7 @@ namespace UnityEngine
             go.transform.parent?.children.Remove(go.transform);
         }
 
-        internal static Object Clone(Object original, Vector3? pos, Quaternion? rot)
+        internal static Object Clone(Object original, Vector3 pos, Quaternion rot)
         {
             var src = original is GameObject g ? g : ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -402,9 +393,8 @@ namespace UnityEngine
             var copy = CloneTree(src, null, map, pairs);
             foreach (var (a, b) in pairs) CopyFields(a, b, map);
             copy.name = src.name + "(Clone)";
-            if (pos.HasValue) copy.transform.position = pos.Value;
-            if (rot.HasValue) copy.transform.rotation = rot.Value;
-            if (!pos.HasValue) { copy.transform.position = src.transform.position; copy.transform.rotation = src.transform.rotation; }
+            copy.transform.position = pos;
+            copy.transform.rotation = rot;
             if (!loading && copy.activeInHierarchy)
                 foreach (var t in Tree(copy)) if (t.activeInHierarchy) AwakeObject(t);
             return map[original];
@@ -440,7 +430,7 @@ namespace UnityEngine
             bool engine = from.GetType().Assembly == typeof(Engine).Assembly;
             for (var k = from.GetType(); k != typeof(Component); k = k.BaseType)
                 foreach (var f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (engine || f.IsPublic || f.IsDefined(typeof(SerializeField)))
+                    if (engine || f.IsPublic)
                         if (!f.IsDefined(typeof(NonSerializedAttribute)))
                             f.SetValue(to, Remap(f.GetValue(from), map));
         }

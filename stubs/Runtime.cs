@@ -26,7 +26,7 @@ namespace UnityEngine
         public static bool lockCursor;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch
     {
@@ -34,13 +34,7 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    public enum KeyCode
-    {
-        None, Backspace, Tab, Return, Escape, Space, Print, LeftControl, RightControl, LeftAlt, RightAlt,
-        LeftShift, RightShift, UpArrow, DownArrow, LeftArrow, RightArrow,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-    }
+    public enum KeyCode { Return, Space, Print, LeftControl, LeftAlt, D, E, G, I, J, K, L }
 
     public static class Input
     {
@@ -149,11 +143,19 @@ namespace UnityEngine
         public static float volume = 1;
     }
 
+    /// <summary>Each scene's own settings: a load starts from these defaults and the scene sets its own.</summary>
     public static class RenderSettings
     {
-        public static float fogEndDistance = 300;
-        public static Color fogColor = new Color(0.5f, 0.5f, 0.5f, 1);
-        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1);
+        public static bool fog;
+        public static float fogEndDistance;
+        public static Color fogColor, ambientLight;
+        internal static void Reset()
+        {
+            fog = false;
+            fogEndDistance = 300;
+            fogColor = new Color(0.5f, 0.5f, 0.5f, 1);
+            ambientLight = new Color(0.2f, 0.2f, 0.2f, 1);
+        }
     }
 
     public static class Resources

@@ -1,7 +1,6 @@
 // Stand-in for the two UnityScript runtime helpers that the scripts call (not the real runtime
-// libraries): string concatenation, array length and number parsing.
+// libraries): string concatenation, array length and a number's conversion.
 using System;
-using System.Globalization;
 
 namespace Boo.Lang.Runtime
 {
@@ -22,7 +21,5 @@ namespace UnityScript.Lang
     public static class UnityBuiltins
     {
         public static float parseFloat(int value) => value;
-        public static float parseFloat(string value) =>
-            float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : float.NaN;
     }
 }

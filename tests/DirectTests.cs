@@ -1,4 +1,5 @@
-// Jobs called directly (24, 25) and the Returner's scene change (7).
+// The parts that are called directly (the sea mesh and ocean height, the sky quality) and the
+// Returner's scene change and mission key.
 using UnityEngine;
 using Xunit;
 
@@ -14,13 +15,14 @@ public class DirectTests
         return s;
     }
 
-    static Ships_test Grid(Ships_SceneStatus status)
+    /// <summary>A flat grid of columns by 3 vertices, 10 apart.</summary>
+    static Ships_test Grid(Ships_SceneStatus status, int columns = 3)
     {
         var go = new GameObject("sea");
         go.AddComponent<MeshFilter>();
         var test = go.AddComponent<Ships_test>();
-        var verts = new Vector3[9];
-        for (int i = 0; i < 9; i++) verts[i] = new Vector3(i % 3 * 10, 0, i / 3 * 10);
+        var verts = new Vector3[columns * 3];
+        for (int i = 0; i < verts.Length; i++) verts[i] = new Vector3(i % columns * 10, 0, i / columns * 10);
         var mesh = new Mesh { vertices = verts };
         test.GetStart(status, mesh, verts, verts.Length);
         return test;
@@ -39,12 +41,26 @@ public class DirectTests
     }
 
     [Fact]
-    public void TheAnalyticHeightSharesTheXPhaseAlongZ()
+    public void TheHeightNearAVertexIsThePlaneOfTheThreeNearest()
     {
-        var test = Grid(Sea(2, 1));
-        // x = 1.25 gives phase 1.25 for both waves, so both sines are 1: height am + seaHeight.
-        Assert.Equal(3f, test.GetHeightofOcean(new Vector3(1.25f, 0, 0), 0, 300), 3);
-        Assert.Equal(1f, test.GetHeightofOcean(new Vector3(1.25f, 0, 2.5f), 0, 300), 3);
+        var test = Grid(Sea(2, 1), 4);
+        for (int i = 0; i < test.verts.Length; i++) test.verts[i].y = i * i % 7;
+        // The nearest are vertices 0, 4 and 1, at heights 0, 2 and 1: the plane y = 0.1 x + 0.2 z.
+        var point = new Vector2(2, 3);
+        Assert.Equal(0.8f, test.GetHeightofOcean(point).w, 3);
+        Assert.Equal(0.8f, test.GetHeightofOcean(0, 4, 1, point).w, 3);
+    }
+
+    [Fact]
+    public void TheAnalyticHeightIsTheHeightOfTheSeaDoWaveBuilds()
+    {
+        var status = Sea(2, 1);
+        status.waveLength = 4;
+        var test = Grid(status);
+        // Each wave's phase moves 5 / waveLength a unit along its own axis.
+        test.doWave(0.5f, 0.5f, 1.25f);
+        foreach (var v in test.verts)
+            Assert.Equal(v.y, test.GetHeightofOcean(v, 0.5f, 300), 3);
     }
 
     [Fact]

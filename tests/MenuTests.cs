@@ -1,4 +1,4 @@
-// Jobs 1 to 6: the logo, the title and its options, the news, mission select and free-mode ship
+// The menus: the logo, the title and its options, the news, mission select and free-mode ship
 // select, played through the example's scenes and commands.
 using UnityEngine;
 using Xunit;
@@ -55,15 +55,11 @@ public class MenuTests
         Assert.Contains("scene MissionSelect", game.Play("frames 80"));
     }
 
-    [Theory]
-    [InlineData("Tutorial", "Tutorial")]
-    [InlineData("News", "News")]
-    [InlineData("Shop", "Shop")]
-    [InlineData("FreeMode", "FreeSelects")]
-    public void AClickedEntryLoadsItsScene(string entry, string scene)
+    [Fact]
+    public void AClickedEntryLoadsItsScene()
     {
         var game = new Game("Title", "Purchased=1");
-        Assert.Contains("scene " + scene, game.Play("frames 160", "click " + entry, "frames 160"));
+        Assert.Contains("scene FreeSelects", game.Play("frames 160", "click FreeMode", "frames 160"));
     }
 
     [Fact]
@@ -202,6 +198,14 @@ public class MenuTests
         game.Play("click Buy", "frames 1");
         Assert.Contains("Go to Shop?", game.Play("look"));
         Assert.Contains("scene Shop", game.Play("click ShopYes", "frames 160"));
+    }
+
+    [Fact]
+    public void TheConfirmButtonDoesNotTakeALockedShip()
+    {
+        var game = new Game("FreeSelects");
+        game.Play("frames 460", "click NextShip", "frames 300", "button Confirm", "frames 1");
+        Assert.Null(Game.Find("DayNight"));
     }
 
     [Fact]

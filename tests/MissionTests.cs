@@ -1,4 +1,4 @@
-// Jobs 17, 18 and 21: the missions, the collision-avoidance display and the tutorial, played
+// The missions, the collision-avoidance display and the tutorial, played
 // through the example's scenes and commands.
 using UnityEngine;
 using Xunit;
@@ -95,6 +95,23 @@ public class MissionTests
         SailTo(game, 200);
         game.Play("frames 60");
         Assert.False(Game.Shown("NoGoWarning"));
+    }
+
+    [Fact]
+    public void TheSpeedSignShowsTheZonesLimitWhileInIt()
+    {
+        var game = Mission(1);
+        Assert.False(Game.Shown("SpeedLimit"));
+        game.Play("button Vertical 1 60");
+        SailTo(game, 45);
+        var screen = game.Play("frames 2", "look");
+        Assert.Contains("texture SpeedLimit", screen);
+        Assert.Contains("texture LimitDigit0 [digit5]", screen);
+        Assert.Contains("texture LimitDigit1 [digit0]", screen);
+        SailTo(game, 100);
+        game.Play("frames 2");
+        Assert.False(Game.Shown("SpeedLimit"));
+        Assert.False(Game.Shown("LimitDigit0"));
     }
 
     static void Confirm(Game game) => game.Play("key Return", "frames 90");

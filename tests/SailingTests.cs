@@ -1,4 +1,5 @@
-// Jobs 8 to 16, 19, 20, 22 and 23: the sailing scenes, the ship under the player's hands and the
+// The sailing scenes (loading, scene start, handling, throttle, anchor, fire fighting, collisions,
+// buoyancy, traffic, camera, HUD, beacons, harbour): the ship under the player's hands and the
 // parts around it, played through the example's scenes and commands.
 using System.Linq;
 using UnityEngine;
@@ -199,6 +200,15 @@ public class SailingTests
     }
 
     [Fact]
+    public void AShipWithoutAHoseDoesNotPumpByKey()
+    {
+        var game = new Game("Demo", "Ships=9");
+        var fire = Game.Get<Ships_FireBall>("Fire");
+        game.Play("fps 20", "frames 1", "key G", "collide Fire Hull 1200", "frames 1200");
+        Assert.False(fire.fireEnd);
+    }
+
+    [Fact]
     public void AFireWithoutPumpingKeepsBurning()
     {
         var game = new Game("Demo");
@@ -233,9 +243,11 @@ public class SailingTests
     public void TheHullRidesTheWavesAndSprayGrowsWithSpeed()
     {
         var game = new Game("Demo", "SelectPos=1");
-        game.Play("frames 120");
+        game.Play("frames 1");
         var hull = Game.Find("Hull").transform;
-        Assert.InRange(hull.position.y, -0.3f, 0.3f);
+        var heights = Enumerable.Range(0, 120).Select(_ => { game.Play("frames 1"); return hull.position.y; }).ToList();
+        Assert.All(heights, y => Assert.InRange(y, -0.3f, 0.3f));
+        Assert.True(heights.Max() - heights.Min() > 0.1f);
         var spray = Game.Get<ParticleEmitter>("SprayL");
         Assert.Equal(0, spray.maxEmission);
         game.Play("button Cam2", "button Vertical 1 60", "frames 300");
