@@ -34,17 +34,24 @@ public class Ships_Drag : MonoBehaviour
     public virtual void Update()
     {
         if (touch == -1) return;
+        int ended = 0;
         for (int i = 0; i < Input.touchCount; i++)
         {
-            // When an earlier touch ends, the later indices shift down by one. The tracked index
-            // is decremented to keep following the same finger.
-            if (Input.GetTouch(i).phase == TouchPhase.Ended && i != touch) touch -= 1;
+            // When an earlier touch ends, the later indices shift down by one from the next frame.
+            // The tracked index is decremented then, to keep following the same finger.
+            if (Input.GetTouch(i).phase == TouchPhase.Ended && i < touch) ended += 1;
             else if (Input.GetTouch(i).phase == TouchPhase.Ended && i == touch)
             {
                 touch = -1;
                 firstInput = true;
                 return;
             }
+        }
+        // This frame still holds the ended touches, so nothing is sent until the indices shift.
+        if (ended > 0)
+        {
+            touch -= ended;
+            return;
         }
         // Nothing is sent while the finger is still.
         if (lastPos == (Vector3) Input.GetTouch(touch).position) return;

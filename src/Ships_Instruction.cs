@@ -72,6 +72,7 @@ public class Ships_Instruction : MonoBehaviour
 				selected=true;
 			}else if (selectSpd<eventObj.Length && dist<eventObj[selectSpd].eventRadius && dist<selectDist){
 				selectSpd=checkSpd;
+				selected=true;
 			}
 		}else if (dist<=eventObj[checkSpd].eventRadius && eventObj[checkSpd].limitSpeed==0){
 			obtSelect=true;
@@ -146,12 +147,16 @@ public class Ships_Instruction : MonoBehaviour
 				if (tarShip==checkShip){
 					// A ship that is still the target but has left the viewport does not confirm
 					// itself. It is dropped at the end of the sweep.
-					if (position.x>1f || position.x<0 || position.y>1f || position.y<0) targeted=false;
+					if (position.x>1f || position.x<0 || position.y>1f || position.y<0 || position.z<=0) targeted=false;
 					else targeted=true;
-				}else if (tarShip>movingShips.Length && position.x<=1f && position.x>=0 && position.y<=1f && position.y>=0){
+				}else if (tarShip>movingShips.Length && position.x<=1f && position.x>=0 && position.y<=1f && position.y>=0 && position.z>0){
+					tarShip=checkShip;
+					tarDist=dist;
+					targeted=true;
+				}else if (tarShip<movingShips.Length && position.x<=1f && position.x>=0 && position.y<=1f && position.y>=0 && position.z>0 && dist<tarDist){
 					tarShip=checkShip;
 					targeted=true;
-				}else if (tarShip<movingShips.Length && position.x<=1f && position.x>=0 && position.y<=1f && position.y>=0 && dist<tarDist) tarShip=checkShip;
+				}
 			}
 		
 		checkShip+=1;

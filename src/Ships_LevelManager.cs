@@ -262,7 +262,7 @@ public partial class Ships_LevelManager : MonoBehaviour {
 		Ships_WayPointList pointList = GameObject.FindWithTag("WayPoint").GetComponent(typeof(Ships_WayPointList)) as Ships_WayPointList;
 		Vector3 targetPos = new Vector3();
 		if(lastPtNum-1 < 0) {
-			int max = pointList.wayPoints[((Ships_Navigation)playerShip.GetComponent(typeof(Ships_Navigation))).routeUse[lastRoutUse]].pointPos.Length-1;
+			int max = pointList.wayPoints[((Ships_Navigation)playerShip.GetComponent(typeof(Ships_Navigation))).routeUse[lastRoutUse-1]].pointPos.Length-1;
 			playerShip.position = pointList.wayPoints[((Ships_Navigation)playerShip.GetComponent(typeof(Ships_Navigation))).routeUse[lastRoutUse-1]].pointPos[max].position;
 			
 			targetPos = pointList.wayPoints[((Ships_Navigation)playerShip.GetComponent(typeof(Ships_Navigation))).routeUse[lastRoutUse]].pointPos[lastPtNum].position;

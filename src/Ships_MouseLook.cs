@@ -355,8 +355,8 @@ public class Ships_MouseLook : MonoBehaviour
 
     public virtual void DragCamera(float deltaX, float deltaY)
     {
-        // Drag only works when the automatic camera is off.
-        if (autoCam) return;
+        // Drag only works when the automatic camera is off and the view may turn.
+        if (autoCam || !canRotate) return;
         rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
         float rotY;
         rotY = default(float);
@@ -372,6 +372,7 @@ public class Ships_MouseLook : MonoBehaviour
         else
         {
             rotationY -= deltaY * dragSen * Time.deltaTime * 2.0f;
+            rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
             rotY = transform.localEulerAngles.y - deltaX * dragSen * Time.deltaTime * 2.0f;
             transform.localEulerAngles = new Vector3(-rotationY, rotY, 0);
         }

@@ -68,8 +68,8 @@ public class Ships_MultiBeacon : MonoBehaviour
                 float new_bright = default(float);
                 if (!(instantPos.z < minDistance) && maxDis != 0 && minDistance != 0 && maxDis != minDistance)
                 {
-                    instantPos.z = instantPos.z <= maxDis - minDistance ? instantPos.z : maxDis - minDistance;
-                    new_bright = maxInt * Mathf.Pow((maxDis - minDistance - instantPos.z) / (maxDis - minDistance), 2.0f);
+                    instantPos.z = instantPos.z <= maxDis ? instantPos.z : maxDis;
+                    new_bright = maxInt * Mathf.Pow((maxDis - instantPos.z) / (maxDis - minDistance), 2.0f);
                 }
                 else new_bright = maxInt;
                 SetAllBrightness(new_bright);

@@ -32,8 +32,8 @@ public class Ships_Navigation : MonoBehaviour {
 					route = routeUse[routeINuse];
 				}
 			}
+			targetPos = pointList.wayPoints[routeUse[routeINuse]].pointPos[pointNum];
 		}
-		targetPos = pointList.wayPoints[routeUse[routeINuse]].pointPos[pointNum];
 	}
 	
 	/// <summary>
@@ -67,7 +67,7 @@ public class Ships_Navigation : MonoBehaviour {
 			dirIsLeft = dirIsLeft<=0? -1 : 1;
 			if(getDirAngle>=0) {
 			if(dirIsLeft!=0)
-				shipStatus.trueTurnAngle = Mathf.Clamp01((1-getDirAngle)*2.5f)*shipStatus.maxTurnAngle*dirIsLeft*shipStatus.moveSpeed/Mathf.Abs(shipStatus.moveSpeed);
+				shipStatus.trueTurnAngle = Mathf.Clamp01((1-getDirAngle)*2.5f)*shipStatus.maxTurnAngle*dirIsLeft*Mathf.Sign(shipStatus.moveSpeed);
 			if(!ignoreSpeed) {
 				// Advised speeds are in knots; 0.51444 converts to metres per second. Above the
 				// advice the ship slows to minimum.

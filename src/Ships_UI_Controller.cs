@@ -96,6 +96,7 @@ public class Ships_UI_Controller : MonoBehaviour {
 
 	public void  Update (){
 		// Only the first touch that begins on the knob is captured while none is held.
+		int ended=0;
 		for(var _i=0;_i< Input.touchCount;_i++)
 		{
 			if(Input.GetTouch(_i).phase==TouchPhase.Began)
@@ -109,15 +110,11 @@ public class Ships_UI_Controller : MonoBehaviour {
 				((Ships_Drag)GameObject.FindWithTag("Drag").GetComponent(typeof(Ships_Drag))).ingDrag = _i;
 			}
 			
-			// When an earlier touch ends, later touch indices shift down by one, so the held index
-			// is decremented to keep pointing at the same finger.
+			// When an earlier touch ends, later touch indices shift down by one from the next frame,
+			// so the held index is decremented after this frame to keep pointing at the same finger.
 			if(touch!=-1)
-			if(Input.GetTouch(_i).phase==TouchPhase.Ended&&_i!=touch)
-			{
-				touch--;
-				if(GameObject.FindWithTag("Drag")!=null)
-				((Ships_Drag)GameObject.FindWithTag("Drag").GetComponent(typeof(Ships_Drag))).ingDrag = touch;
-				}
+			if(Input.GetTouch(_i).phase==TouchPhase.Ended&&_i<touch)
+				ended++;
 				
 				
 		}
@@ -127,7 +124,7 @@ public class Ships_UI_Controller : MonoBehaviour {
 		draging = true;
 		
 		if(draging)
-		gearValue = Mathf.Clamp(firstY + (firstLocal - Input.GetTouch(touch).position.y)* -1 - shifted ,moveRange*-1 + shifted, moveRange-shifted)/moveRange  ;
+		gearValue = Mathf.Clamp(firstY + (firstLocal - Input.GetTouch(touch).position.y)* -1 - shifted ,moveRange*-1, moveRange)/moveRange  ;
 		
 		
 		
@@ -139,6 +136,11 @@ public class Ships_UI_Controller : MonoBehaviour {
 			if(GameObject.FindWithTag("Drag")!=null)
 			((Ships_Drag)GameObject.FindWithTag("Drag").GetComponent(typeof(Ships_Drag))).ingDrag = touch;
 			draging = false;
+		}
+		else if(ended>0){
+			touch-=ended;
+			if(GameObject.FindWithTag("Drag")!=null)
+			((Ships_Drag)GameObject.FindWithTag("Drag").GetComponent(typeof(Ships_Drag))).ingDrag = touch;
 		}
 	}
 

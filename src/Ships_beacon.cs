@@ -74,12 +74,12 @@ public class Ships_Beacon : MonoBehaviour
                 float new_bright = default(float);
                 // Brightness falls off quadratically from full at minDistance to zero at the reach
                 // limit. For example, with maxDis 100, minDistance 20 and z 60, the span is 80,
-                // giving (80-60)/80 = 0.25, squared to 0.0625 of maxInt. Zero or equal distances
+                // giving (100-60)/80 = 0.5, squared to 0.25 of maxInt. Zero or equal distances
                 // skip the curve and give full brightness.
                 if (!(instantPos.z < minDistance) && maxDis != 0 && minDistance != 0 && maxDis != minDistance)
                 {
-                    instantPos.z = instantPos.z <= maxDis - minDistance ? instantPos.z : maxDis - minDistance;
-                    new_bright = maxInt * Mathf.Pow((maxDis - minDistance - instantPos.z) / (maxDis - minDistance), 2.0f);
+                    instantPos.z = instantPos.z <= maxDis ? instantPos.z : maxDis;
+                    new_bright = maxInt * Mathf.Pow((maxDis - instantPos.z) / (maxDis - minDistance), 2.0f);
                 }
                 else new_bright = maxInt;
                 // Blinking needs all three settings non-zero. Otherwise the distance brightness is

@@ -46,9 +46,9 @@ public class Wars_Hitbox : MonoBehaviour {
 			float moveDegree = mainStatus.moveSpeed != 0 ? (mainStatus.moveSpeed/ Mathf.Abs(mainStatus.moveSpeed)) : 0;
 			
 			Vector3 tmp_vec = new Vector3(collide.contacts[0].point.x,0,collide.contacts[0].point.z);
-			tmp_vec = transform.root.position - tmp_vec;
-			// Positive when the contact point lies behind the ship's root and negative when it
-			// lies in front.
+			tmp_vec = tmp_vec - transform.root.position;
+			// Positive when the contact point lies in front of the ship's root and negative when
+			// it lies behind.
 			float direction = Vector3.Dot(transform.root.forward, (tmp_vec.normalized));
 			
 			// Movement with the same sign as direction stops the ship. The opposite sign pushes it

@@ -152,8 +152,7 @@ public class Wars_ShipController : MonoBehaviour
 	}
 	/// <summary>
 	/// This overload is used when driven by a controller. It skips the steer and stop-engine
-	/// buttons, and it takes the pump touch point from the button's normalized transform position
-	/// times the screen size.
+	/// buttons.
 	/// </summary>
 	public virtual void initialize(Transform scene)
 	{
@@ -189,7 +188,7 @@ public class Wars_ShipController : MonoBehaviour
 			 pumpsGUI.guiTexture.pixelInset = inset;
 			
 			emissRate = PlayerPrefs.GetInt("SeaDensityLevel") < 6 ? 100 : 300;
-			touchPoint = new Vector2(pumpsGUI.transform.position.x * Screen.width,pumpsGUI.transform.position.y * Screen.height);
+			touchPoint = new Vector2(pumpsGUI.guiTexture.pixelInset.x + pumpsGUI.guiTexture.pixelInset.width/2,pumpsGUI.guiTexture.pixelInset.y + pumpsGUI.guiTexture.pixelInset.height/2);
 			usePumps = true;
 		}
 				
@@ -313,6 +312,7 @@ public class Wars_ShipController : MonoBehaviour
 				// back its 0.1.
 				if(chainLength < 0 && maxLength < 2.0f)
 				{
+					maxLength += 0.1f;
 					Transform temp = lastChain;
 						lastChain = ((Ships_Anchor)temp.GetComponent(typeof(Ships_Anchor))).GetTheSon();
 						((Ships_Anchor)lastChain.GetComponent(typeof(Ships_Anchor))).target = anchorPos;
@@ -321,7 +321,6 @@ public class Wars_ShipController : MonoBehaviour
 						Destroy(temp.gameObject);
 						
 						chainLength = maxLength;
-						maxLength += 0.1f;
 				}
 					
 				// When the anchor alone is pulled shorter than its rest length, it is made
@@ -442,7 +441,7 @@ public class Wars_ShipController : MonoBehaviour
 		
 		// The stop-engine button shows only while the throttle is not zero. Tapping it zeroes the
 		// throttle and resets the UI throttle.
-		if(gearSpeed != 0)
+		if(gearSpeed != 0 && stopEngine != null)
 		{
 			if(!stopEngine.enabled)
 				stopEngine.enabled = true;
@@ -462,7 +461,7 @@ public class Wars_ShipController : MonoBehaviour
 						}
 			}
 		}
-		else if(gearSpeed == 0 && stopEngine.enabled)
+		else if(gearSpeed == 0 && stopEngine != null && stopEngine.enabled)
 			stopEngine.enabled = false;
 			
 		// gearSpeed is kept within -1 to 1. Positive values are a fraction of maxSpeed, and
@@ -503,8 +502,8 @@ public class Wars_ShipController : MonoBehaviour
 	public virtual void SetSpeed(float tarSpeed)
 	{
 		// Converts a target speed into a throttle fraction. For example, 15 with a maxSpeed of 30
-		// gives 0.5. Negative targets are divided by minSpeed.
-		gearSpeed = Mathf.Clamp(tarSpeed / (tarSpeed < 0 ? ShipStatus.minSpeed : ShipStatus.maxSpeed), -1.0f,1.0f);
+		// gives 0.5. Negative targets are divided by minSpeed's size, as minSpeed is negative.
+		gearSpeed = Mathf.Clamp(tarSpeed / (tarSpeed < 0 ? -ShipStatus.minSpeed : ShipStatus.maxSpeed), -1.0f,1.0f);
 	}
 	public virtual bool IsPumping(){ return isPumps; }
 	public virtual GUITexture GetPumpGUI(){return pumpsGUI.guiTexture;}

@@ -145,7 +145,7 @@ public class Wars_ShipManager   : MonoBehaviour {
 	public virtual float turningForce (float moveSpeed, float maxSpeed, float range, float shiftValue) {
 		// Grip reaches its top once speed is 20 percent of max; with range 135 the sine peaks near
 		// 67 percent of that and drops to about 0.71 at full.
-		float resultX = Mathf.Abs(moveSpeed/maxSpeed*0.51444f/0.2f);
+		float resultX = Mathf.Abs(moveSpeed/maxSpeed/0.51444f/0.2f);
 		resultX = resultX < 1 ? resultX : 1;
 		float resultY = Mathf.Sin((resultX*range+shiftValue)*Mathf.Deg2Rad);
 		return resultY;

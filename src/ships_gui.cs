@@ -184,7 +184,7 @@ public class Ships_GUI : MonoBehaviour {
 		if(uiElement.pressed || Input.GetButtonDown("Confirm") || (yesButton!=null && yesButton.pressed)){
 			// A confirm with the intro hidden reopens it; with it shown, it closes and resumes
 			// time unless the pause dialog is open.
-			if(!levelGUI.gameObject.activeSelf){
+			if(levelGUI!=null && !levelGUI.gameObject.activeSelf){
 				if(level!=0)
 					levelGUI.gameObject.SetActive(true);
 			}else{
@@ -192,7 +192,7 @@ public class Ships_GUI : MonoBehaviour {
 					Time.timeScale=1;
 					Screen.lockCursor = true;
 				}
-				if(level!=0)
+				if(level!=0 && levelGUI!=null)
 					levelGUI.gameObject.SetActive(false);
 			}
 			uiElement.pressed=false;

@@ -229,6 +229,7 @@ namespace UnityEngine
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public static float Abs(float f) => Math.Abs(f);
+        public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);

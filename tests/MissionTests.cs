@@ -1,5 +1,6 @@
 // The missions, the collision-avoidance display and the tutorial, played
 // through the example's scenes and commands.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -55,9 +56,14 @@ public class MissionTests
     {
         var game = Mission(2);
         game.Play("frames 1");
-        Game.Player.GetComponent<Ships_Navigation>().ResetNavigationTarget(1, 0);
+        var nav = Game.Player.GetComponent<Ships_Navigation>();
+        // The route before has one point more than the route in use.
+        var before = Game.Get<Ships_WayPointList>("WayPoints").wayPoints[nav.routeUse[0]];
+        before.pointPos = before.pointPos.Append(new GameObject("Point2").transform).ToArray();
+        before.pointPos[2].position = new Vector3(0, 0, 230);
+        nav.ResetNavigationTarget(1, 0);
         game.Play("frames 1", "collide Hull Cargo1Hull 2", "frames 2", "click Result");
-        Assert.Equal(new Vector3(0, 0, 212), Game.Player.position);
+        Assert.Equal(new Vector3(0, 0, 230), Game.Player.position);
         Assert.Equal(180, Game.Player.eulerAngles.y, 1);
     }
 
@@ -95,6 +101,15 @@ public class MissionTests
         SailTo(game, 200);
         game.Play("frames 60");
         Assert.False(Game.Shown("NoGoWarning"));
+    }
+
+    [Fact]
+    public void AShipBehindTheCameraIsNotMarked()
+    {
+        var game = Mission(1);
+        Game.Find("Cargo2").transform.position = Game.Player.position - Game.Player.forward * 30;
+        game.Play("frames 10");
+        Assert.True(Game.Shown("ShipMarker"));
     }
 
     [Fact]

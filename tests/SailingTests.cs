@@ -105,6 +105,17 @@ public class SailingTests
     }
 
     [Fact]
+    public void ASlowShipTurnsWithTheGripOfItsShareOfTopSpeed()
+    {
+        var game = new Game("Demo");
+        game.Play("frames 1", "button Vertical 1 7", "frames 600");
+        float heading = Game.Player.eulerAngles.y;
+        game.Play("button Horizontal 1 20", "frames 580");
+        // At 0.58 of a fifth of top speed the grip is sin(0.58 * 135) = 0.98 of its top.
+        Assert.InRange(Game.Player.eulerAngles.y - heading, 14, 18);
+    }
+
+    [Fact]
     public void TurningNeedsWayOn()
     {
         var game = new Game("Demo");
@@ -156,6 +167,37 @@ public class SailingTests
         Assert.Equal(0.5f, Game.Get<Ships_UI_Controller>("ThrottleKnob").gearValue, 2);
         game.Play("touch " + Centre(Game.Get<GUITexture>("StopEngine(Clone)")) + " 1");
         Assert.Equal(0, Game.Get<Ships_UI_Controller>("ThrottleKnob").gearValue);
+        game.Play(System.FormattableString.Invariant($"touch {r.x * Screen.width} {r.y * Screen.height} 20 1000"));
+        Assert.Equal(1f, Game.Get<Ships_UI_Controller>("ThrottleKnob").gearValue, 3);
+    }
+
+    /// <summary>The fingers on the screen during the next frame, in the order they landed.</summary>
+    static void Fingers(Game game, params (float x, float y, TouchPhase phase)[] fingers)
+    {
+        Input.SetTouches(fingers.Select(f => new Touch { position = new Vector2(f.x, f.y), phase = f.phase }));
+        game.Play("frames 1");
+    }
+
+    [Fact]
+    public void TheKnobFollowsItsFingerWhenAnotherLifts()
+    {
+        var game = new Game("Demo");
+        game.Play("frames 1");
+        var knob = Game.Get<Ships_UI_Controller>("ThrottleKnob");
+        var r = knob.transform.root.position;
+        float x = r.x * Screen.width, y = r.y * Screen.height;
+        // An earlier finger lifts: the knob's finger moves down an index from the next frame.
+        Fingers(game, (640, 600, TouchPhase.Began), (x, y, TouchPhase.Began));
+        Fingers(game, (640, 600, TouchPhase.Ended), (x, y + 50, TouchPhase.Moved));
+        Fingers(game, (x, y + 100, TouchPhase.Moved));
+        Assert.Equal(0.5f, knob.gearValue, 2);
+        Fingers(game, (x, y + 100, TouchPhase.Ended));
+        // A later finger lifts: the knob's finger keeps its index.
+        Fingers(game, (x, y + 100, TouchPhase.Began));
+        Fingers(game, (x, y + 80, TouchPhase.Moved), (640, 600, TouchPhase.Began));
+        Fingers(game, (x, y + 80, TouchPhase.Moved), (640, 600, TouchPhase.Ended));
+        Fingers(game, (x, y + 60, TouchPhase.Moved));
+        Assert.Equal(0.3f, knob.gearValue, 2);
     }
 
     [Fact]
@@ -217,6 +259,18 @@ public class SailingTests
         Assert.False(fire.fireEnd);
     }
 
+    [Theory]
+    [InlineData("1 12", false)]
+    [InlineData("-1 30", true)]
+    public void AContactAheadStopsAShipGoingIntoItButNotOneGoingAway(string throttle, bool moves)
+    {
+        var game = new Game("Demo");
+        game.Play("frames 1", "button Vertical " + throttle, "frames 300");
+        var at = Game.Player.position;
+        game.Play("collide Hull Fire 120", "frames 120");
+        Assert.Equal(moves, Vector3.Distance(at, Game.Player.position) > 1);
+    }
+
     [Fact]
     public void AHeadOnContactBetweenShipsSinksBoth()
     {
@@ -260,6 +314,9 @@ public class SailingTests
     {
         var game = new Game("Demo");
         var cargo = Game.Find("Cargo1").transform;
+        game.Play("frames 1");
+        // Its first point lies dead ahead: the rudder stays amidships while it gathers way.
+        Assert.Equal(0, cargo.GetComponent<Wars_ShipStatus>().trueTurnAngle, 1);
         game.Play("frames 600");
         Assert.Equal(8 * Knot, cargo.GetComponent<Wars_ShipStatus>().trueSpeed, 3);
         Assert.True(cargo.position.x < 40);
@@ -326,6 +383,23 @@ public class SailingTests
         game.Play("click AutoCam", "touch 300 300 20 -200");
         Assert.Equal(1, game.Int("AutoCam"));
         Assert.NotEqual(0, cam.localEulerAngles.x, 1);
+    }
+
+    [Fact]
+    public void ADragFollowsItsFingerWhenALaterOneLifts()
+    {
+        var game = new Game("Demo", "CamSen=1f", "AutoCam=1");
+        game.Play("tilt 0.001 -0.5 -0.8", "frames 1");
+        var cam = Camera.main.transform;
+        var drag = GameObject.FindWithTag("Drag").GetComponent<Ships_Drag>();
+        Fingers(game, (300, 300, TouchPhase.Began));
+        Input.mousePosition = new Vector3(300, 300, 0);
+        drag.OnMouseOver();
+        Fingers(game, (300, 250, TouchPhase.Moved), (900, 300, TouchPhase.Began));
+        Fingers(game, (300, 200, TouchPhase.Moved), (900, 300, TouchPhase.Ended));
+        float pitch = cam.localEulerAngles.x;
+        Fingers(game, (300, 100, TouchPhase.Moved));
+        Assert.NotEqual(pitch, cam.localEulerAngles.x, 1);
     }
 
     [Fact]
