@@ -201,6 +201,14 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheShipRestingAtTheCentreIsTakenAtOnce()
+    {
+        var game = new Game("FreeSelects");
+        game.Play("frames 460", "click Confirm", "frames 1");
+        Assert.NotNull(Game.Find("DayNight"));
+    }
+
+    [Fact]
     public void TheConfirmButtonDoesNotTakeALockedShip()
     {
         var game = new Game("FreeSelects");
