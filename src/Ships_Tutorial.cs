@@ -1,9 +1,6 @@
 using System;
-using Boo.Lang.Runtime;
 
 using UnityEngine;
-
-using UnityScript.Lang;
 
 
 [System.Serializable]
@@ -155,7 +152,7 @@ public class Ships_Tutorial : MonoBehaviour {
 		if(displayWords){
 			words = tutorString[stringNum].ToCharArray();
 			charNum = 0;
-			displayString = RuntimeServices.op_Addition(displayString, words[charNum]);
+			displayString += words[charNum];
 			AddWordSpece(words[charNum]);
 			charNum++;
 			displayWords = false;
@@ -166,7 +163,7 @@ public class Ships_Tutorial : MonoBehaviour {
 		// threshold on the next frame. So one character appears per frame, and typing speed
 		// depends on frame rate, not on time.
 		if(charTimer >= 0.045f && charNum < tutorString[stringNum].Length){
-			displayString = RuntimeServices.op_Addition(displayString, words[charNum]);
+			displayString += words[charNum];
 			AddWordSpece(words[charNum]);
 			charNum++;
 			charTimer = 0;
@@ -190,10 +187,10 @@ public class Ships_Tutorial : MonoBehaviour {
 						splited++;
 						lastSpace = 0;
 						lastString = -1;
-						displayString = RuntimeServices.op_Addition(displayString, "\n");
+						displayString += "\n";
 					}else{
 						splited++;
-						displayString = RuntimeServices.op_Addition(displayString, "\n");
+						displayString += "\n";
 					}
 				}
 			}

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Ships_test : MonoBehaviour
@@ -83,7 +82,7 @@ public class Ships_test : MonoBehaviour
         meshClone.tangents = sourceMesh.tangents;
         meshClone.uv = sourceMesh.uv;
         verts = sourceMesh.vertices;
-        size = Extensions.get_length(verts);
+        size = verts.Length;
         order = new int[size];
         bool[] array = new bool[size];
         for (int num = 0; num < size; num++)

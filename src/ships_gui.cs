@@ -1,4 +1,3 @@
-using UnityScript.Lang;
 using System;
 using UnityEngine;
 
@@ -135,9 +134,9 @@ public class Ships_GUI : MonoBehaviour {
 		// At 16:9 or wider the leave dialog scales by height against 1080, otherwise by width
 		// against 1920, so it fits either way.
 		if(Camera.main.aspect>=1280f/720f)
-			scaleRatios = UnityBuiltins.parseFloat(Screen.height)/1080f;
+			scaleRatios = Screen.height/1080f;
 		else
-			scaleRatios = UnityBuiltins.parseFloat(Screen.width)/1920f;
+			scaleRatios = Screen.width/1920f;
 		
 		ResizeGUI(leaveCon);
 		ResizeGUI(leaveBut[0].guiTexture);
@@ -146,9 +145,9 @@ public class Ships_GUI : MonoBehaviour {
 		// scaleRatios is recomputed against a 1366x768 layout; the level panel and yes button use
 		// this value, not the dialog's.
 		if(Camera.main.aspect>=1366f/768f)
-			scaleRatios = UnityBuiltins.parseFloat(Screen.height)/768f;
+			scaleRatios = Screen.height/768f;
 		else
-			scaleRatios = UnityBuiltins.parseFloat(Screen.width)/1366f;
+			scaleRatios = Screen.width/1366f;
 		
 		if(level!=0 && levelGUI!=null){
 			// LevelSelect counts from 1, so levelTexture needs at least as many entries as the
