@@ -30,14 +30,14 @@ public class Ships_GUI : MonoBehaviour {
 	/// camera background becomes 1280*625/1920 ≈ 417 pixels wide.
 	/// </summary>
 	public virtual void Start () {
-		float localnum;
+		float scale;
 		Rect inset;
 		Vector3 pos;
 		
-		localnum = Screen.width * 625f / 1920f / camBG.pixelInset.width;
+		scale = Screen.width * 625f / 1920f / camBG.pixelInset.width;
 		inset = camBG.pixelInset;
 		inset.width = Screen.width * 625f / 1920f;
-		inset.height *= localnum;
+		inset.height *= scale;
 		inset.x = inset.width / 2 * -1;
 		camBG.pixelInset = inset;
 		
@@ -63,71 +63,68 @@ public class Ships_GUI : MonoBehaviour {
 		for(int i=0;i<uiCamera.Length;i++)
 			uiCamera[i].Awake();
 		
-		float num;
 		// All three camera buttons take the size of uiCamera[1], and outer buttons sit one width
 		// plus 12 scaled pixels either side of centre.
-		num = uiCamera[1].buttonGUI.pixelInset.width*localnum;
-		float num2;
-		num2 = uiCamera[1].buttonGUI.pixelInset.height*localnum;
-		float num3;
-		num3 = num/2*-1;
+		float camWidth = uiCamera[1].buttonGUI.pixelInset.width*scale;
+		float camHeight = uiCamera[1].buttonGUI.pixelInset.height*scale;
+		float camX = camWidth/2*-1;
 		
 		inset = uiCamera[1].buttonGUI.pixelInset;
-		inset.width = num;
-		inset.height = num2;
-		inset.x = num3;
+		inset.width = camWidth;
+		inset.height = camHeight;
+		inset.x = camX;
 		uiCamera[1].buttonGUI.pixelInset = inset;
 		
 		inset = uiCamera[2].buttonGUI.pixelInset;
-		inset.width = num;
-		inset.height = num2;
-		inset.x = num3;
+		inset.width = camWidth;
+		inset.height = camHeight;
+		inset.x = camX;
 		uiCamera[2].buttonGUI.pixelInset = inset;
 		
 		inset = uiCamera[0].buttonGUI.pixelInset;
-		inset.width = num;
-		inset.height = num2;
-		inset.x = num3;
+		inset.width = camWidth;
+		inset.height = camHeight;
+		inset.x = camX;
 		uiCamera[0].buttonGUI.pixelInset = inset;
 		
 		pos = uiCamera[0].guiTrans.position;
-		pos.x = (Screen.width * 0.5f - uiCamera[0].buttonGUI.pixelInset.width-(12*localnum))/Screen.width;
+		pos.x = (Screen.width * 0.5f - uiCamera[0].buttonGUI.pixelInset.width-(12*scale))/Screen.width;
 		uiCamera[0].guiTrans.position = pos;
 		pos = uiCamera[2].guiTrans.position;
-		pos.x = (Screen.width * 0.5f + uiCamera[0].buttonGUI.pixelInset.width+(12*localnum))/Screen.width;
+		pos.x = (Screen.width * 0.5f + uiCamera[0].buttonGUI.pixelInset.width+(12*scale))/Screen.width;
 		uiCamera[2].guiTrans.position = pos;
 		
-		// localnum is reused for a second reference width of 494 on 1920, which also scales the
+		// scale is reused for a second reference width of 494 on 1920, which also scales the
 		// Esc and uiElement buttons.
-		localnum = Screen.width * 494f / 1920f / topRight.pixelInset.width;
+		scale = Screen.width * 494f / 1920f / topRight.pixelInset.width;
 		inset = topRight.pixelInset;
-		inset.width = inset.width * localnum;
-		inset.height = inset.height * localnum;
+		inset.width = inset.width * scale;
+		inset.height = inset.height * scale;
 		inset.y = inset.height * -1;
 		inset.x = inset.width * -1;
 		topRight.pixelInset = inset;
 		
 		inset = uiEsc.buttonGUI.pixelInset;
-		inset.width = inset.width*localnum;
-		inset.height = inset.height*localnum;
-		inset.x = inset.x*localnum;
-		inset.y = inset.y*localnum;
+		inset.width = inset.width*scale;
+		inset.height = inset.height*scale;
+		inset.x = inset.x*scale;
+		inset.y = inset.y*scale;
 		uiEsc.buttonGUI.pixelInset = inset;
 		
 		inset = uiElement.buttonGUI.pixelInset;
-		inset.width = inset.width*localnum;
-		inset.height = inset.height*localnum;
-		inset.x = inset.x*localnum;
-		inset.y = inset.y*localnum;
+		inset.width = inset.width*scale;
+		inset.height = inset.height*scale;
+		inset.x = inset.x*scale;
+		inset.y = inset.y*scale;
 		uiElement.buttonGUI.pixelInset = inset;
 		
 		if(autoUI!=null){
 		autoUI.Awake();
 		inset = autoUI.buttonGUI.pixelInset;
-		inset.y = inset.y*localnum;
-		inset.x = inset.x*localnum;
-		inset.width *=localnum;
-		inset.height *=localnum;
+		inset.y = inset.y*scale;
+		inset.x = inset.x*scale;
+		inset.width *=scale;
+		inset.height *=scale;
 		autoUI.buttonGUI.pixelInset = inset; }
 		
 		
