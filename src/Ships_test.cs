@@ -84,48 +84,48 @@ public class Ships_test : MonoBehaviour
         verts = sourceMesh.vertices;
         size = verts.Length;
         order = new int[size];
-        bool[] array = new bool[size];
-        for (int num = 0; num < size; num++)
+        bool[] used = new bool[size];
+        for (int slot = 0; slot < size; slot++)
         {
             // Sentinel start: x and z at -1E+08 so any real vertex beats it; order fills with
             // vertices sorted by largest x first, then largest z within that x.
-            Vector3 vector3 = new Vector3(-1E+08f, 100f, -1E+08f);
-            for (int num2 = 0; num2 < size; num2++)
+            Vector3 best = new Vector3(-1E+08f, 100f, -1E+08f);
+            for (int v = 0; v < size; v++)
             {
-                if (!array[num2])
+                if (!used[v])
                 {
-                    if (verts[num2].x >= vector3.x)
+                    if (verts[v].x >= best.x)
                     {
                         // A strictly larger x starts a new column, so the best z is reset; on the
                         // first pass horiVerts is restarted so it counts only vertices at the
                         // final maximum x.
-                        if (verts[num2].x > vector3.x)
+                        if (verts[v].x > best.x)
                         {
-                            vector3.z = -1E+08f;
-                            if (num == 0)
+                            best.z = -1E+08f;
+                            if (slot == 0)
                             {
                                 horiVerts = 0;
                             }
                         }
-                        vector3.x = verts[num2].x;
-                        if (num == 0)
+                        best.x = verts[v].x;
+                        if (slot == 0)
                         {
                             // On the first pass this counts vertices sharing the largest x, which
                             // is taken as the row width; for a 10 by 20 grid it ends at the column
                             // length.
                             horiVerts++;
                         }
-                        if (verts[num2].z > vector3.z)
+                        if (verts[v].z > best.z)
                         {
-                            order[num] = num2;
-                            vector3 = verts[num2];
+                            order[slot] = v;
+                            best = verts[v];
                         }
                     }
                 }
             }
             // Marks the chosen vertex so later passes skip it; each pass is a full scan, so this
             // ordering costs size squared comparisons.
-            array[order[num]] = true;
+            used[order[slot]] = true;
         }
         // Assumes a full rectangular grid; horiVerts of zero, from an empty mesh, would throw
         // here.
@@ -142,18 +142,18 @@ public class Ships_test : MonoBehaviour
         }
         for (int i = 0; i < size; i++)
         {
-            Vector3 vector = verts[i];
+            Vector3 worldPos = verts[i];
             // World position is used for the phase so adjacent tiles with the same local vertices
             // line up in their waves.
-            vector += transform.position;
-            float num = timeScaleX;
-            float num2 = timeScaleZ;
-            num += vector.x * scaleFoctor;
-            num2 += vector.z * scaleFoctor;
-            // num / 5 * 360 * 0.017453292 converts to radians with a period of 5 units: num of
+            worldPos += transform.position;
+            float phaseX = timeScaleX;
+            float phaseZ = timeScaleZ;
+            phaseX += worldPos.x * scaleFoctor;
+            phaseZ += worldPos.z * scaleFoctor;
+            // phaseX / 5 * 360 * Deg2Rad converts to radians with a period of 5 units: phaseX of
             // 1.25 gives a quarter turn. Two sines averaged keep the height within seaHeight plus
             // or minus am.
-            verts[i].y = (Mathf.Sin(num / 5f * 360f * 0.017453292f) + Mathf.Sin(num2 / 5f * 360f * 0.017453292f)) * 0.5f * sceneStatus.am + sceneStatus.seaHeight;
+            verts[i].y = (Mathf.Sin(phaseX / 5f * 360f * Mathf.Deg2Rad) + Mathf.Sin(phaseZ / 5f * 360f * Mathf.Deg2Rad)) * 0.5f * sceneStatus.am + sceneStatus.seaHeight;
         }
         // Reassigning the array pushes the new heights to the mesh; editing verts alone does not
         // change the drawn surface.
@@ -165,78 +165,78 @@ public class Ships_test : MonoBehaviour
         Vector4 result;
         if (!stop)
         {
-            Vector3 vector = new Vector3(pointIn.x, 0f, pointIn.y);
-            vector = transform.InverseTransformPoint(vector);
-            newVerts = vector;
+            Vector3 local = new Vector3(pointIn.x, 0f, pointIn.y);
+            local = transform.InverseTransformPoint(local);
+            newVerts = local;
             // Four nearest vertices in local x-z, index 0 nearest; the large starting distances
             // let the first vertices fill the slots.
-            float[] array = new float[]
+            float[] nearDist = new float[]
             {
                 100000f,
                 100000f,
                 100000f,
                 100000f
             };
-            int[] array2 = new int[4];
+            int[] near = new int[4];
             for (int i = 0; i < size; i++)
             {
-                float num = Vector2.Distance(new Vector2(vector.x, vector.z), new Vector2(verts[i].x, verts[i].z));
-                if (num < array[0])
+                float dist = Vector2.Distance(new Vector2(local.x, local.z), new Vector2(verts[i].x, verts[i].z));
+                if (dist < nearDist[0])
                 {
-                    if (array[0] < array[1])
+                    if (nearDist[0] < nearDist[1])
                     {
-                        if (array[1] < array[2])
+                        if (nearDist[1] < nearDist[2])
                         {
-                            if (array[2] < array[3])
+                            if (nearDist[2] < nearDist[3])
                             {
-                                array2[3] = array2[2];
-                                array[3] = array[2];
+                                near[3] = near[2];
+                                nearDist[3] = nearDist[2];
                             }
-                            array2[2] = array2[1];
-                            array[2] = array[1];
+                            near[2] = near[1];
+                            nearDist[2] = nearDist[1];
                         }
-                        array2[1] = array2[0];
-                        array[1] = array[0];
+                        near[1] = near[0];
+                        nearDist[1] = nearDist[0];
                     }
-                    array2[0] = i;
-                    array[0] = num;
+                    near[0] = i;
+                    nearDist[0] = dist;
                 }
                 else
                 {
                     // Distances equal to a held slot fall through every branch and are dropped.
-                    if (num > array[0] && num < array[1])
+                    if (dist > nearDist[0] && dist < nearDist[1])
                     {
-                        if (array[1] < array[2])
+                        if (nearDist[1] < nearDist[2])
                         {
-                            if (array[2] < array[3])
+                            if (nearDist[2] < nearDist[3])
                             {
-                                array2[3] = array2[2];
-                                array[3] = array[2];
+                                near[3] = near[2];
+                                nearDist[3] = nearDist[2];
                             }
-                            array2[2] = array2[1];
-                            array[2] = array[1];
+                            near[2] = near[1];
+                            nearDist[2] = nearDist[1];
                         }
-                        array2[1] = i;
-                        array[1] = num;
+                        near[1] = i;
+                        nearDist[1] = dist;
                     }
                     else
                     {
-                        if (num > array[0] && num > array[1] && num < array[2])
+                        if (dist > nearDist[0] && dist > nearDist[1] && dist < nearDist[2])
                         {
-                            if (array[2] < array[3])
+                            if (nearDist[2] < nearDist[3])
                             {
-                                array2[3] = array2[2];
-                                array[3] = array[2];
+                                near[3] = near[2];
+                                nearDist[3] = nearDist[2];
                             }
-                            array2[2] = i;
-                            array[2] = num;
+                            near[2] = i;
+                            nearDist[2] = dist;
                         }
                         else
                         {
-                            if (num > array[0] && num > array[1] && num > array[2] && num < array[3])
+                            if (dist > nearDist[0] && dist > nearDist[1] && dist > nearDist[2] && dist < nearDist[3])
                             {
-                                array2[3] = i;
-                                array[3] = num;
+                                near[3] = i;
+                                nearDist[3] = dist;
                             }
                         }
                     }
@@ -244,26 +244,24 @@ public class Ships_test : MonoBehaviour
             }
             // Plane normal from the three nearest vertices; w becomes the height of that plane
             // under the point.
-            Vector3 vector2 = Vector3.Cross(verts[array2[0]] - verts[array2[1]], verts[array2[1]] - verts[array2[2]]);
+            Vector3 normal = Vector3.Cross(verts[near[0]] - verts[near[1]], verts[near[1]] - verts[near[2]]);
             // A zero y means the vertices are collinear in x-z, so the fourth nearest is tried
             // instead.
-            if (vector2.y == 0f)
+            if (normal.y == 0f)
             {
-                vector2 = Vector3.Cross(verts[array2[0]] - verts[array2[1]], verts[array2[0]] - verts[array2[3]]);
-                if (vector2.y == 0f)
+                normal = Vector3.Cross(verts[near[0]] - verts[near[1]], verts[near[0]] - verts[near[3]]);
+                if (normal.y == 0f)
                 {
                     // Degenerate case returns vertex indices, not a normal, in x, y and z, with
                     // the nearest vertex height in w.
-                    Vector4 vector3 = new Vector4(array2[0], array2[1], array2[2], transform.TransformPoint(verts[array2[0]]).y);
-                    result = vector3;
+                    result = new Vector4(near[0], near[1], near[2], transform.TransformPoint(verts[near[0]]).y);
                     return result;
                 }
             }
-            Vector3 vector4 = verts[array2[0]];
-            // Solves the plane equation n·(p - v0) = 0 for y at the point's x and z, then converts
+            Vector3 first = verts[near[0]];
+            // Solves the plane equation n·(p - first) = 0 for y at the point's x and z, then converts
             // to world height.
-            Vector4 vector5 = new Vector4(vector2.x, vector2.y, vector2.z, transform.TransformPoint(vector.x, (0f - vector2.x * (vector.x - vector4.x) - vector2.z * (vector.z - vector4.z)) / vector2.y + vector4.y, vector.z).y);
-            result = vector5;
+            result = new Vector4(normal.x, normal.y, normal.z, transform.TransformPoint(local.x, (0f - normal.x * (local.x - first.x) - normal.z * (local.z - first.z)) / normal.y + first.y, local.z).y);
         }
         else
         {
@@ -277,25 +275,23 @@ public class Ships_test : MonoBehaviour
         Vector4 result;
         if (!stop)
         {
-            Vector3 vector = new Vector3(pointIn.x, 0f, pointIn.y);
-            vector = transform.InverseTransformPoint(vector);
+            Vector3 local = new Vector3(pointIn.x, 0f, pointIn.y);
+            local = transform.InverseTransformPoint(local);
             // Normalizing does not change the normal's direction; for a vertical triangle a flat
             // up normal and the first vertex height are returned.
-            Vector3 vector2 = verts[vert1] - verts[vert2];
-            vector2.Normalize();
-            Vector3 vector3 = verts[vert1] - verts[vert3];
-            vector3.Normalize();
-            Vector3 vector4 = Vector3.Cross(vector2, vector3);
-            if (vector4.y == 0f)
+            Vector3 side1 = verts[vert1] - verts[vert2];
+            side1.Normalize();
+            Vector3 side2 = verts[vert1] - verts[vert3];
+            side2.Normalize();
+            Vector3 normal = Vector3.Cross(side1, side2);
+            if (normal.y == 0f)
             {
-                Vector4 vector5 = new Vector4(0f, 1f, 0f, transform.TransformPoint(verts[vert1]).y);
-                result = vector5;
+                result = new Vector4(0f, 1f, 0f, transform.TransformPoint(verts[vert1]).y);
             }
             else
             {
-                Vector3 vector6 = verts[vert1];
-                Vector4 vector7 = new Vector4(vector4.x, vector4.y, vector4.z, transform.TransformPoint(vector.x, (0f - vector4.x * (vector.x - vector6.x) - vector4.z * (vector.z - vector6.z)) / vector4.y + vector6.y, vector.z).y);
-                result = vector7;
+                Vector3 first = verts[vert1];
+                result = new Vector4(normal.x, normal.y, normal.z, transform.TransformPoint(local.x, (0f - normal.x * (local.x - first.x) - normal.z * (local.z - first.z)) / normal.y + first.y, local.z).y);
             }
         }
         else
@@ -310,8 +306,8 @@ public class Ships_test : MonoBehaviour
     /// </summary>
     public virtual float GetHeightofOcean(Vector3 point, float timeScale, float planeUnit)
     {
-        float num = timeScale;
-        num += point.x / sceneStatus.waveLength * 5f;
-        return (Mathf.Sin(num / 5f * 360f * 0.017453292f) + Mathf.Sin((timeScale + point.z / sceneStatus.waveLength * 5f) / 5f * 360f * 0.017453292f)) * 0.5f * sceneStatus.am + sceneStatus.seaHeight;
+        float phaseX = timeScale;
+        phaseX += point.x / sceneStatus.waveLength * 5f;
+        return (Mathf.Sin(phaseX / 5f * 360f * Mathf.Deg2Rad) + Mathf.Sin((timeScale + point.z / sceneStatus.waveLength * 5f) / 5f * 360f * Mathf.Deg2Rad)) * 0.5f * sceneStatus.am + sceneStatus.seaHeight;
     }
 }
