@@ -80,9 +80,9 @@ public virtual void Awake (){
 	// UI is scaled against a 1920x1080 layout, using height on screens at 16:9 or wider and width
 	// on narrower ones. Example: 1280x720 gives 720 / 1080 = 0.667.
 	if (Camera.main.aspect >= 1.7777777777f)
-		scaleRatios = float.Parse (Screen.height.ToString()) / 1080f;
+		scaleRatios = Screen.height / 1080f;
 	else
-		scaleRatios = float.Parse (Screen.width.ToString()) / 1920f;
+		scaleRatios = Screen.width / 1920f;
 
 displayText.fontSize = (int)(displayText.fontSize * scaleRatios);
 displayText.text = "Go to Shop?";
@@ -110,25 +110,21 @@ if (mapDisplay != null){
 	
 	// The dim overlay is made 2 px larger than the screen and centred on its anchor, so no edge
 	// shows.
-	float afloat = Screen.width + 2f;
 	Rect arect = alphaBG.pixelInset;
-	arect.width = afloat;
+	arect.width = Screen.width + 2f;
 	alphaBG.pixelInset = arect;
 
-	float bfloat = Screen.height + 2f;
 	Rect brect = alphaBG.pixelInset;
-	brect.height = bfloat;
+	brect.height = Screen.height + 2f;
 	alphaBG.pixelInset = brect;
 	
 	// This uses the width set above, so it must come after the width and height steps.
-	float cfloat = (alphaBG.pixelInset.width / 2) * -1;
 	Rect crect = alphaBG.pixelInset;
-	crect.x = cfloat;
+	crect.x = (alphaBG.pixelInset.width / 2) * -1;
 	alphaBG.pixelInset = crect;
 
-	float dfloat = (alphaBG.pixelInset.height / 2) * -1;
 	Rect drect = alphaBG.pixelInset;
-	drect.y = dfloat;
+	drect.y = (alphaBG.pixelInset.height / 2) * -1;
 	alphaBG.pixelInset = drect;
 	
 	// The fifth map spot is shown only after that pref is set. Update checks the same pref again
@@ -143,118 +139,101 @@ if (mapDisplay != null){
 		// 0.
 		float menuResize =  Screen.width / (222 + barGUI.pixelInset.width);
 		
-		float yRefloat = 69 * menuResize;
+		float arrowSize = 69 * menuResize;
 		Rect yRerect = nextGUI[1].buttonGUI.pixelInset;
-		yRerect.height = yRefloat;
+		yRerect.height = arrowSize;
 		nextGUI[1].buttonGUI.pixelInset = yRerect;
 		
-		float yLefloat = yRefloat;
 		Rect yLerect = nextGUI[0].buttonGUI.pixelInset;
-		yLerect.height = yLefloat;
+		yLerect.height = arrowSize;
 		nextGUI[0].buttonGUI.pixelInset = yLerect;
 		
-		float xRefloat = yLefloat;
 		Rect xRerect = nextGUI[1].buttonGUI.pixelInset;
-		xRerect.width = xRefloat;
+		xRerect.width = arrowSize;
 		nextGUI[1].buttonGUI.pixelInset = xRerect;
 
-		float xLefloat = xRefloat;
 		Rect xLerect = nextGUI[0].buttonGUI.pixelInset;
-		xLerect.width = xLefloat;
+		xLerect.width = arrowSize;
 		nextGUI[0].buttonGUI.pixelInset = xLerect;
 	
-		float xafloat = nextGUI[0].buttonGUI.pixelInset.width / 2 * -1;
+		float arrowOffset = nextGUI[0].buttonGUI.pixelInset.width / 2 * -1;
 		Rect xarect = nextGUI[1].buttonGUI.pixelInset;
-		xarect.x = xafloat;
+		xarect.x = arrowOffset;
 		nextGUI[1].buttonGUI.pixelInset = xarect;
 
-		float xbfloat = xafloat;
 		Rect xbrect = nextGUI[0].buttonGUI.pixelInset;
-		xbrect.x = xbfloat;
+		xbrect.x = arrowOffset;
 		nextGUI[0].buttonGUI.pixelInset = xbrect;
 
-		float yafloat = xbfloat;
 		Rect yarect = nextGUI[1].buttonGUI.pixelInset;
-		yarect.y = yafloat;
+		yarect.y = arrowOffset;
 		nextGUI[1].buttonGUI.pixelInset = yarect;
 		
-		float ybfloat = yafloat;
 		Rect ybrect = nextGUI[0].buttonGUI.pixelInset;
-		ybrect.y = ybfloat;
+		ybrect.y = arrowOffset;
 		nextGUI[0].buttonGUI.pixelInset = ybrect;
 
-		float bnrfloat = barGUI.pixelInset.width * menuResize;
 		Rect bnrrect = barGUI.pixelInset;
-		bnrrect.width = bnrfloat;
+		bnrrect.width = barGUI.pixelInset.width * menuResize;
 		barGUI.pixelInset = bnrrect;
 		
-		float bngfloat = barGUI.pixelInset.height * menuResize;
 		Rect bngrect = barGUI.pixelInset;
-		bngrect.height = bngfloat;
+		bngrect.height = barGUI.pixelInset.height * menuResize;
 		barGUI.pixelInset = bngrect;
 
-		float bnhfloat = barGUI.pixelInset.width * 0.5f * -1;
 		Rect bnhrect = barGUI.pixelInset;
-		bnhrect.x = bnhfloat;
+		bnhrect.x = barGUI.pixelInset.width * 0.5f * -1;
 		barGUI.pixelInset = bnhrect;
 		
-		float bnifloat = barGUI.pixelInset.height * -1;
 		Rect bnirect = barGUI.pixelInset;
-		bnirect.y = bnifloat;
+		bnirect.y = barGUI.pixelInset.height * -1;
 		barGUI.pixelInset = bnirect;
 		
-		float bnojfloat = buyButton.guiTexture.pixelInset.width * menuResize;
 		Rect bnojrect = buyButton.guiTexture.pixelInset;
-		bnojrect.width = bnojfloat;
+		bnojrect.width = buyButton.guiTexture.pixelInset.width * menuResize;
 		buyButton.guiTexture.pixelInset = bnojrect;
 		
-		float bnokfloat = buyButton.guiTexture.pixelInset.height * menuResize;
 		Rect bnokrect = buyButton.guiTexture.pixelInset;
-		bnokrect.height = bnokfloat;
+		bnokrect.height = buyButton.guiTexture.pixelInset.height * menuResize;
 		buyButton.guiTexture.pixelInset = bnokrect;
 		
-		float bnolfloat = buyButton.guiTexture.pixelInset.y * menuResize;
 		Rect bnolrect = buyButton.guiTexture.pixelInset;
-		bnolrect.y = bnolfloat;
+		bnolrect.y = buyButton.guiTexture.pixelInset.y * menuResize;
 		buyButton.guiTexture.pixelInset = bnolrect;
 		
-		float bnomfloat = buyButton.guiTexture.pixelInset.x * menuResize;
 		Rect bnomrect = buyButton.guiTexture.pixelInset;
-		bnomrect.x = bnomfloat;
+		bnomrect.x = buyButton.guiTexture.pixelInset.x * menuResize;
 		buyButton.guiTexture.pixelInset = bnomrect;
 		
 		buyButton.gameObject.SetActive(false);
 		
 		shipsName.fontSize = (int)(shipsName.fontSize * menuResize);
 		
-		float cnfloat = concan[1].buttonGUI.pixelInset.width * menuResize;
+		float buttonWidth = concan[1].buttonGUI.pixelInset.width * menuResize;
 		Rect cnrect = concan[0].buttonGUI.pixelInset;
-		cnrect.width = cnfloat;
+		cnrect.width = buttonWidth;
 		concan[0].buttonGUI.pixelInset = cnrect;
 		
-		float conafloat = cnfloat;
 		Rect conarect = concan[1].buttonGUI.pixelInset;
-		conarect.width = conafloat;
+		conarect.width = buttonWidth;
 		concan[1].buttonGUI.pixelInset = conarect;
 
-		float cobfloat = concan[1].buttonGUI.pixelInset.height * menuResize;
+		float buttonHeight = concan[1].buttonGUI.pixelInset.height * menuResize;
 		Rect cobrect = concan[0].buttonGUI.pixelInset;
-		cobrect.height = cobfloat;
+		cobrect.height = buttonHeight;
 		concan[0].buttonGUI.pixelInset = cobrect;
 		
-		float cocfloat = cobfloat;
 		Rect cocrect = concan[1].buttonGUI.pixelInset;
-		cocrect.height = cocfloat;
+		cocrect.height = buttonHeight;
 		concan[1].buttonGUI.pixelInset = cocrect;
 
-		float cofafloat = concan[1].buttonGUI.pixelInset.width * -1;
+		float buttonX = concan[1].buttonGUI.pixelInset.width * -1;
 		Rect cofarect = concan[0].buttonGUI.pixelInset;
-		cofarect.x = cofafloat;
+		cofarect.x = buttonX;
 		concan[0].buttonGUI.pixelInset = cofarect;
 		
-		float cofbfloat = cofafloat;
 		Rect cofbrect = concan[1].buttonGUI.pixelInset;
-		cofbrect.x = cofbfloat;
+		cofbrect.x = buttonX;
 		concan[1].buttonGUI.pixelInset = cofbrect;
 }
 	
@@ -297,44 +276,32 @@ if (mapDisplay != null){
 	
 	#region Color Remove
 	// Bar, arrows and buttons start fully transparent; Update fades them in.
-	float tmp = 0;
-
 	Color barColor = barGUI.color;
-	barColor.a = tmp;
+	barColor.a = 0;
 	barGUI.color = barColor;
 
-	float tmp1 = tmp;
-	
 	Color Rcolor = nextGUI[1].buttonGUI.color;
-	Rcolor.a = tmp1;
+	Rcolor.a = 0;
 	nextGUI[1].buttonGUI.color = Rcolor;
 
-	float tmp2 = tmp1;
-
 	Color Lcolor = nextGUI[0].buttonGUI.color;
-	Lcolor.a = tmp2;
+	Lcolor.a = 0;
 	nextGUI[0].buttonGUI.color = Lcolor;
 	
-	float tmp3 = tmp2;
-
 	Color R1color = concan[1].buttonGUI.color;
-	R1color.a = tmp3;
+	R1color.a = 0;
 	concan[1].buttonGUI.color = R1color;
 
-	float tmp4 = tmp3;
-
 	Color L1color = concan[0].buttonGUI.color;
-	L1color.a = tmp4;
+	L1color.a = 0;
 	concan[0].buttonGUI.color = L1color;
 	#endregion
 	
 	barGUI.gameObject.SetActive(true);
 
 	if (logoGUI != null){
-		float tmp5 = 0;
-
 		Color logoColor = logoGUI.color;
-		logoColor.a = tmp5;
+		logoColor.a = 0;
 		logoGUI.color = logoColor;
 		
 		float w = logoGUI.pixelInset.width * scaleRatios;
@@ -367,9 +334,9 @@ if (mapDisplay != null){
 	// scaleRatios is recomputed on a 1366x768 base after the menu has been sized on the 1920x1080
 	// base. Only lockGUI and lockText use this second ratio, so they must stay below this line.
 	if (Camera.main.aspect >= 1.7786458333f)
-		scaleRatios = float.Parse (Screen.height.ToString()) / 768f;
+		scaleRatios = Screen.height / 768f;
 	else
-		scaleRatios = float.Parse (Screen.width.ToString()) / 1366f;
+		scaleRatios = Screen.width / 1366f;
 
 	ResizeGUI(lockGUI);
 	lockText.fontSize = (int)(lockText.fontSize * scaleRatios);
@@ -383,19 +350,15 @@ public virtual void Update(){
 	if (!initialized){
 		//Fade Out
 		if (blackScreen.color.a > 0){
-			float tmp = blackScreen.color.a - 0.2f * Time.deltaTime;
-			
 			Color color = blackScreen.color;
-			color.a = tmp;
+			color.a = blackScreen.color.a - 0.2f * Time.deltaTime;
 			blackScreen.color = color;
 		}
 
 		// Once the screen is clear, selectNum is reset every frame until the fade-in completes.
 		if (blackScreen.color.a <= 0){
-			float tmp = 0;
-	
 			Color color = blackScreen.color;
-			color.a = tmp;
+			color.a = 0;
 			blackScreen.color = color;
 			blackScreen.gameObject.SetActive(false);
 
@@ -407,43 +370,31 @@ public virtual void Update(){
 				readyToSelect = false;
 
 				//Fade In ship picture
-				float tmp = barGUI.color.a + 0.2f * Time.deltaTime;
-	
 				Color barColor = barGUI.color;
-				barColor.a = tmp;
+				barColor.a = barGUI.color.a + 0.2f * Time.deltaTime;
 				barGUI.color = barColor;
 		
 				//Fade In arrows and concan buttons
-				float tmp1 = barGUI.color.a;
-		
 				Color Rcolor = nextGUI[1].buttonGUI.color;
-				Rcolor.a = tmp1;
+				Rcolor.a = barGUI.color.a;
 				nextGUI[1].buttonGUI.color = Rcolor;
 		
-				float tmp2 = tmp1;
-		
 				Color Lcolor = nextGUI[0].buttonGUI.color;
-				Lcolor.a = tmp2;
+				Lcolor.a = barGUI.color.a;
 				nextGUI[0].buttonGUI.color = Lcolor;
 				
-				float tmp3 = tmp2;
-		
 				Color R1color = concan[1].buttonGUI.color;
-				R1color.a = tmp3;
+				R1color.a = barGUI.color.a;
 				concan[1].buttonGUI.color = R1color;
 
-				float tmp4 = tmp3;
-				
 				Color L1color = concan[0].buttonGUI.color;
-				L1color.a = tmp4;
+				L1color.a = barGUI.color.a;
 				concan[0].buttonGUI.color = L1color;
 	
 				//On finish Fade In
 				if (barGUI.color.a > 0.5f){
-					float tmp5 = 0.5f;
-
 					Color color = barGUI.color;
-					color.a = tmp5;
+					color.a = 0.5f;
 					barGUI.color = color;
 					
 					shipsName.gameObject.SetActive(true);
@@ -453,10 +404,8 @@ public virtual void Update(){
 				}
 				
 				if (logoGUI != null){
-					float tmp6 = barGUI.color.a;
-			
 					Color logoColor = logoGUI.color;
-					logoColor.a = tmp6;
+					logoColor.a = barGUI.color.a;
 					logoGUI.color = logoColor;
 				}
 				
@@ -472,10 +421,8 @@ public virtual void Update(){
 		if (!blackScreen.gameObject.activeSelf)
 			blackScreen.gameObject.SetActive(true);
 
-		float tmp = blackScreen.color.a + 0.2f * Time.deltaTime;
-
 		Color color = blackScreen.color;
-		color.a = tmp;
+		color.a = blackScreen.color.a + 0.2f * Time.deltaTime;
 		blackScreen.color = color;
 		
 		if (blackScreen.color.a >= 0.5f){
@@ -495,10 +442,8 @@ public virtual void Update(){
 			goToShop[0].pressed = false;
 			shop = changeLevel = true;
 			
-			float tmp = 0;
-	
 			Color color = blackScreen.color;
-			color.a = tmp;
+			color.a = 0;
 			blackScreen.color = color;
 			blackScreen.gameObject.SetActive(false);
 			displayText.gameObject.SetActive(false);
@@ -506,10 +451,8 @@ public virtual void Update(){
 			goToShop[1].pressed = false;
 			goToShop[0].pressed = false;
 
-			float tmp = 0;
-	
 			Color color = blackScreen.color;
-			color.a = tmp;
+			color.a = 0;
 			blackScreen.color = color;
 			blackScreen.gameObject.SetActive(false);
 			displayText.gameObject.SetActive(false);
@@ -593,27 +536,21 @@ public virtual void Update(){
 	}else{
 		//On Press Right or Left button, continously move to center
 		if (Mathf.Abs(shipsUse[selectNum].position.x) > 0.8f){
-			float tmp = shipsUse[selectNum].position.x + (0 - shipsUse[selectNum].position.x) * Time.deltaTime;
-			
 			Vector3 pos = shipsUse[selectNum].position;
-			pos.x = tmp;
+			pos.x = shipsUse[selectNum].position.x + (0 - shipsUse[selectNum].position.x) * Time.deltaTime;
 			shipsUse[selectNum].position = pos;
 			
 			concan[0].pressed = readyToSelect = false;
 		}else if (Mathf.Abs(shipsUse[selectNum].position.x) > 0.01f){
-			float tmp = shipsUse[selectNum].position.x + (0 - shipsUse[selectNum].position.x) * Time.deltaTime;
-			
 			Vector3 pos = shipsUse[selectNum].position;
-			pos.x = tmp;
+			pos.x = shipsUse[selectNum].position.x + (0 - shipsUse[selectNum].position.x) * Time.deltaTime;
 			shipsUse[selectNum].position = pos;
 			
 			readyToSelect = true;
 		}else if (Mathf.Abs(shipsUse[selectNum].position.x) < 0.01f){
 			if (shipsUse[selectNum].position.x != 0){
-				float tmp = 0;
-	
 				Vector3 pos = shipsUse[selectNum].position;
-				pos.x = tmp;
+				pos.x = 0;
 				shipsUse[selectNum].position = pos;
 			}
 			readyToSelect = true;
@@ -622,7 +559,7 @@ public virtual void Update(){
 		for (int i = 0; i < 2; i++){
 			if (nextGUI[i].pressed){
 				nextGUI[i].pressed = false;
-				int tmp = selectNum;
+				int last = selectNum;
 	
 				readyToSelect = false;
 				// Index 0 steps left and index 1 steps right. Out-of-range steps are clamped and
@@ -637,7 +574,7 @@ public virtual void Update(){
 					readyToSelect = true;
 				}
 				
-				SetLast(tmp);
+				SetLast(last);
 				barGUI.texture = barTexture[selectNum];
 				shipsName.text = names[selectNum];
 				CheckShipLocked();
@@ -649,37 +586,29 @@ public virtual void Update(){
 		if (locked){
 			// Lock opacity rises as the ship nears centre: 0 at 80 units out and 0.5 at centre.
 			// The text gets double that, up to 1.
-			float alfloat = (80 - Mathf.Abs(shipsUse[selectNum].position.x)) / 80 * 0.5f;
+			Color lockColor = lockGUI.color;
+			lockColor.a = (80 - Mathf.Abs(shipsUse[selectNum].position.x)) / 80 * 0.5f;
+			lockGUI.color = lockColor;
 
-			Color lalphaColor = lockGUI.color;
-			lalphaColor.a = alfloat;
-			lockGUI.color = lalphaColor;
-
-			float lafloat = lockGUI.color.a * 2;
-
-			Color lacolor = lockText.material.color;
-			lacolor.a = lafloat;
-			lockText.material.color = lacolor;
+			Color textColor = lockText.material.color;
+			textColor.a = lockGUI.color.a * 2;
+			lockText.material.color = textColor;
 		}
 
 		//Last selected ship : move to outside screen
 		if (lastSelected != selectNum){	
 			// The last ship leaves toward +80 when it was to the right of the current one,
 			// otherwise toward -80.
-			int alfloat = lastSelected - selectNum <= 0 ? -1 : 1;
+			int side = lastSelected - selectNum <= 0 ? -1 : 1;
 			
-			if (Mathf.Abs(shipsUse[lastSelected].position.x - 80 * alfloat) > 0.8f){
-				float tmp = shipsUse[lastSelected].position.x + (80 * alfloat - shipsUse[lastSelected].position.x) * Time.deltaTime;
-			
+			if (Mathf.Abs(shipsUse[lastSelected].position.x - 80 * side) > 0.8f){
 				Vector3 pos = shipsUse[lastSelected].position;
-				pos.x = tmp;
+				pos.x = shipsUse[lastSelected].position.x + (80 * side - shipsUse[lastSelected].position.x) * Time.deltaTime;
 				shipsUse[lastSelected].position = pos;
-			}else if (Mathf.Abs(shipsUse[lastSelected].position.x - 80 * alfloat) < 0.8f){
-				if (shipsUse[lastSelected].position.x != 80 * alfloat){
-					float tmp = 80 * alfloat;
-	
+			}else if (Mathf.Abs(shipsUse[lastSelected].position.x - 80 * side) < 0.8f){
+				if (shipsUse[lastSelected].position.x != 80 * side){
 					Vector3 pos = shipsUse[lastSelected].position;
-					pos.x = tmp;
+					pos.x = 80 * side;
 					shipsUse[lastSelected].position = pos;
 				}
 			}	
@@ -694,18 +623,16 @@ public virtual void Update(){
 			if (timer >= 1)
 				timer = 0;
 
-			float alfloat = Mathf.Sin(timer * 180 * Mathf.Deg2Rad) * 0.3f + 0.3f;
-			buyButton.guiTexture.color = new Color(alfloat, alfloat, alfloat, 0.5f);
+			float brightness = Mathf.Sin(timer * 180 * Mathf.Deg2Rad) * 0.3f + 0.3f;
+			buyButton.guiTexture.color = new Color(brightness, brightness, brightness, 0.5f);
 
 			if (buyButton.pressed){
 				buyButton.pressed = false;
 				buyButton.guiTexture.color = new Color (0.5f, 0.5f, 0.5f, 0.5f);
 				timer = 0;
 
-				float bsfloat = 0.45098039215f;
-
 				Color bscolor = blackScreen.color;
-				bscolor.a = bsfloat;
+				bscolor.a = 0.45098039215f;
 				blackScreen.color = bscolor;
 				blackScreen.gameObject.SetActive(true);
 				displayText.gameObject.SetActive(true);
@@ -713,7 +640,7 @@ public virtual void Update(){
 		}
 
 		if (Input.GetButtonDown(axisUse)){
-			int tmp = selectNum;
+			int last = selectNum;
 			
 			readyToSelect = false;
 			// A non-positive axis moves right, the reverse of what the arrows do.
@@ -727,7 +654,7 @@ public virtual void Update(){
 				readyToSelect = true;
 			}
 			
-			SetLast(tmp);
+			SetLast(last);
 			barGUI.texture = barTexture[selectNum];
 			shipsName.text = names[selectNum];
 			CheckShipLocked();
@@ -768,26 +695,22 @@ public virtual void SetLast(int last){
 	if (last == selectNum)
 		return;
 		
-	int alfloat = lastSelected - selectNum <= 0 ? -1 : 1;
+	int side = lastSelected - selectNum <= 0 ? -1 : 1;
 
 	if (shipsUse[lastSelected].position.x > 35 || shipsUse[lastSelected].position.x < -40){
 		if (lastSelected != selectNum){
-			float tmp = 80 * alfloat;
-	
 			Vector3 pos = shipsUse[lastSelected].position;
-			pos.x = tmp;
+			pos.x = 80 * side;
 			shipsUse[lastSelected].position = pos;
 		}
 		
 		lastSelected = last;
 	}else{
 		if (last != selectNum && last != lastSelected){
-			int alfloat1 = last - selectNum <= 0 ? -1 : 1;
+			int skippedSide = last - selectNum <= 0 ? -1 : 1;
 	
-			float tmp = 80 * alfloat1;
-			
 			Vector3 pos = shipsUse[last].position;
-			pos.x = tmp;
+			pos.x = 80 * skippedSide;
 			shipsUse[last].position = pos;
 		}
 	}
