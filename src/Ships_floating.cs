@@ -136,13 +136,11 @@ public class Ships_floating : MonoBehaviour {
 			// maxSpeed times 0.51444 converts knots to metres per second, so this is the speed
 			// fraction; at full speed the spray's sideways velocity equals its inspector
 			// magnitude.
-			float sss = waveLocal * -1 * Mathf.Abs(shipStatus.moveSpeed/ (shipStatus.maxSpeed * 0.51444f));
 			_vel = frontWave[0].localVelocity;
-			_vel.x = sss;
+			_vel.x = waveLocal * -1 * Mathf.Abs(shipStatus.moveSpeed/ (shipStatus.maxSpeed * 0.51444f));
 			frontWave[0].localVelocity = _vel;
-			float ssss = waveLocal * Mathf.Abs(shipStatus.moveSpeed/ (shipStatus.maxSpeed * 0.51444f));
 			_vel = frontWave[1].localVelocity;
-			_vel.x = ssss;
+			_vel.x = waveLocal * Mathf.Abs(shipStatus.moveSpeed/ (shipStatus.maxSpeed * 0.51444f));
 			frontWave[1].localVelocity = _vel;
 		
 		
@@ -156,45 +154,40 @@ public class Ships_floating : MonoBehaviour {
 		
 		
 		
-			float sss2 = Mathf.Clamp(emitive*0.5f+0.5f,0, Mathf.Abs(shipStatus.moveSpeed) / (shipStatus.maxSpeed * 0.51444f)*6);
+			float sprayLift = Mathf.Clamp(emitive*0.5f+0.5f,0, Mathf.Abs(shipStatus.moveSpeed) / (shipStatus.maxSpeed * 0.51444f)*6);
 			_vel = frontWave[1].worldVelocity;
-			_vel.y = sss2 ;
+			_vel.y = sprayLift;
 			frontWave[1].worldVelocity = _vel;
-			float ssss2 = sss2;
 			_vel = frontWave[0].worldVelocity;
-			_vel.y = ssss2 ;
+			_vel.y = sprayLift;
 			frontWave[0].worldVelocity = _vel;
 		
 		
 		
-			float sss3 = ssss2;
 			_vel = frontWave[1].rndVelocity;
-			_vel.y = sss3 ;
+			_vel.y = sprayLift;
 			frontWave[1].rndVelocity = _vel;
-			float ssss3 = sss3;
 			_vel = frontWave[0].rndVelocity;
-			_vel.y = ssss3 ;
+			_vel.y = sprayLift;
 			frontWave[0].rndVelocity = _vel;
 		
 		
 		
 		
-			float sss4 = transform.parent.forward.x* shipStatus.moveSpeed*0.9f;
+			float sprayX = transform.parent.forward.x* shipStatus.moveSpeed*0.9f;
 			_vel = frontWave[1].worldVelocity;
-			_vel.x = sss4 ;
+			_vel.x = sprayX;
 			frontWave[1].worldVelocity = _vel;
-			float ssss4 = sss4;
 			_vel = frontWave[0].worldVelocity;
-			_vel.x = ssss4 ;
+			_vel.x = sprayX;
 			frontWave[0].worldVelocity = _vel;
 		
-			float sss5 = transform.parent.forward.z* shipStatus.moveSpeed*0.9f;
+			float sprayZ = transform.parent.forward.z* shipStatus.moveSpeed*0.9f;
 			_vel = frontWave[1].worldVelocity;
-			_vel.z = sss5 ;
+			_vel.z = sprayZ;
 			frontWave[1].worldVelocity = _vel;
-			float ssss5 = sss5;
 			_vel = frontWave[0].worldVelocity;
-			_vel.z = ssss5 ;
+			_vel.z = sprayZ;
 			frontWave[0].worldVelocity = _vel;
 		
 
@@ -208,45 +201,39 @@ public class Ships_floating : MonoBehaviour {
 			if(emitive <= 0)
 			{	emitive = 0;
 		
-			float sss6 =3;
 			_vel = frontWave[1].worldVelocity;
-			_vel.y = sss6 ;
+			_vel.y = 3;
 			frontWave[1].worldVelocity = _vel;
-			float ssss6 = sss6;
 			_vel = frontWave[0].worldVelocity;
-			_vel.y = ssss6 ;
+			_vel.y = 3;
 			frontWave[0].worldVelocity = _vel;
 		
 		
 		
-			float sss7 = sss6;
 			_vel = frontWave[1].rndVelocity;
-			_vel.y = sss7 ;
+			_vel.y = 3;
 			frontWave[1].rndVelocity = _vel;
-			float ssss7 = sss7;
 			_vel = frontWave[0].rndVelocity;
-			_vel.y = ssss7 ;
+			_vel.y = 3;
 			frontWave[0].rndVelocity = _vel;
 		
 		
 		
 		
-			float sss8 = transform.parent.forward.x* shipStatus.moveSpeed*0.9f;
+			float sprayX = transform.parent.forward.x* shipStatus.moveSpeed*0.9f;
 			_vel = frontWave[1].worldVelocity;
-			_vel.x = sss8 ;
+			_vel.x = sprayX;
 			frontWave[1].worldVelocity = _vel;
-			float ssss8 = sss8;
 			_vel = frontWave[0].worldVelocity;
-			_vel.x = ssss8 ;
+			_vel.x = sprayX;
 			frontWave[0].worldVelocity = _vel;
 		
-			float sss9 = transform.parent.forward.z* shipStatus.moveSpeed*0.9f;
+			float sprayZ = transform.parent.forward.z* shipStatus.moveSpeed*0.9f;
 			_vel = frontWave[1].worldVelocity;
-			_vel.z = sss9 ;
+			_vel.z = sprayZ;
 			frontWave[1].worldVelocity = _vel;
-			float ssss9 = sss9;
 			_vel = frontWave[0].worldVelocity;
-			_vel.z = ssss9 ;
+			_vel.z = sprayZ;
 			frontWave[0].worldVelocity = _vel;
 		
 
@@ -330,14 +317,14 @@ public class Ships_floating : MonoBehaviour {
 	/// </summary>
 	private float GetHeightofOcean(Vector3 point){
 
-		var sss = sceneStatus.timeScaleX ;
-		var ssss = sceneStatus.timeScaleZ ;
+		var phaseX = sceneStatus.timeScaleX ;
+		var phaseZ = sceneStatus.timeScaleZ ;
 	
-		sss += point.x / sceneStatus.waveLength * 5;
-		ssss += point.z / sceneStatus.waveLength * 5;
+		phaseX += point.x / sceneStatus.waveLength * 5;
+		phaseZ += point.z / sceneStatus.waveLength * 5;
 	
 	
-		return ((Mathf.Sin(sss/5f * 360 * Mathf.Deg2Rad) +  Mathf.Sin(ssss/5f * 360 * Mathf.Deg2Rad)) * 0.5f ) * sceneStatus.am + sceneStatus.seaHeight;
+		return ((Mathf.Sin(phaseX/5f * 360 * Mathf.Deg2Rad) +  Mathf.Sin(phaseZ/5f * 360 * Mathf.Deg2Rad)) * 0.5f ) * sceneStatus.am + sceneStatus.seaHeight;
 	}
 
 
