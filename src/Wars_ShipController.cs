@@ -86,14 +86,12 @@ public class Wars_ShipController : MonoBehaviour
 					Vector3.zero, Quaternion.identity) as GameObject).GetComponent(typeof(Ships_Button));
 			((Ships_SceneStatus)GameObject.FindGameObjectWithTag("SceneStatus").GetComponent(typeof(Ships_SceneStatus))).ResizeGUI(pumpsGUI.guiTexture);
 		
-			float ppX = ((Ships_SceneStatus)GameObject.FindGameObjectWithTag("SceneStatus").GetComponent(typeof(Ships_SceneStatus))).speedometer.pixelInset.width + 50.0f * meterRatio;
 		 	Rect inset = pumpsGUI.guiTexture.pixelInset;
-				 inset.x = ppX;
+				 inset.x = ((Ships_SceneStatus)GameObject.FindGameObjectWithTag("SceneStatus").GetComponent(typeof(Ships_SceneStatus))).speedometer.pixelInset.width + 50.0f * meterRatio;
 				 pumpsGUI.guiTexture.pixelInset = inset;
 			 
-			 float ppY = 30.0f * meterRatio;
 			 inset = pumpsGUI.guiTexture.pixelInset;
-			 inset.y = ppY;
+			 inset.y = 30.0f * meterRatio;
 			 pumpsGUI.guiTexture.pixelInset = inset;
 			
 			// Sea density levels 6 and above triple the spray from the fire hose, 300 particles
@@ -113,39 +111,32 @@ public class Wars_ShipController : MonoBehaviour
 		// The button is placed with unscaled offsets first, then the offsets and the size are each
 		// multiplied by meterRatio. Keep this order, or the offsets end up scaled twice or not at
 		// all.
-		float pX = stopEngine.pixelInset.width * -1.0f - 50;
 		Rect inse = stopEngine.pixelInset;
-			 inse.x = pX;
+			 inse.x = stopEngine.pixelInset.width * -1.0f - 50;
 			 stopEngine.pixelInset = inse;
 		
-		float pY = 30;
 		inse = stopEngine.pixelInset;
-			 inse.y = pY;
+			 inse.y = 30;
 			 stopEngine.pixelInset = inse;
 		
-		float scaledX = stopEngine.pixelInset.x * meterRatio;
 		inse = stopEngine.pixelInset;
-			 inse.x = scaledX;
+			 inse.x = stopEngine.pixelInset.x * meterRatio;
 			 stopEngine.pixelInset = inse;
 			
-		float scaledY = stopEngine.pixelInset.y * meterRatio;
 		inse = stopEngine.pixelInset;
-			inse.y = scaledY;
+			inse.y = stopEngine.pixelInset.y * meterRatio;
 			stopEngine.pixelInset = inse;
 		
-		float pppX = stopEngine.pixelInset.x + uiController.transform.parent.guiTexture.pixelInset.width * -1;
 		inse = stopEngine.pixelInset;
-			inse.x = pppX;
+			inse.x = stopEngine.pixelInset.x + uiController.transform.parent.guiTexture.pixelInset.width * -1;
 			stopEngine.pixelInset = inse;
 			
-		float pppW = stopEngine.pixelInset.width * meterRatio;
 		inse = stopEngine.pixelInset;
-			inse.width = pppW;
+			inse.width = stopEngine.pixelInset.width * meterRatio;
 			stopEngine.pixelInset = inse;
 		
-		float pppH = stopEngine.pixelInset.height * meterRatio;
 		inse = stopEngine.pixelInset;
-			inse.height = pppH;
+			inse.height = stopEngine.pixelInset.height * meterRatio;
 			stopEngine.pixelInset = inse;
 				
 		initialized = true;
@@ -177,14 +168,12 @@ public class Wars_ShipController : MonoBehaviour
 			
 			((Ships_SceneStatus)GameObject.FindGameObjectWithTag("SceneStatus").GetComponent(typeof(Ships_SceneStatus))).ResizeGUI(pumpsGUI.guiTexture);
 		
-			float ppX = ((Ships_SceneStatus)GameObject.FindGameObjectWithTag("SceneStatus").GetComponent(typeof(Ships_SceneStatus))).speedometer.pixelInset.width + 50.0f * meterRatio;
 		 	Rect inset = pumpsGUI.guiTexture.pixelInset;
-				 inset.x = ppX;
+				 inset.x = ((Ships_SceneStatus)GameObject.FindGameObjectWithTag("SceneStatus").GetComponent(typeof(Ships_SceneStatus))).speedometer.pixelInset.width + 50.0f * meterRatio;
 				 pumpsGUI.guiTexture.pixelInset = inset;
 			 
-			 float ppY = 30.0f * meterRatio;
 			 inset = pumpsGUI.guiTexture.pixelInset;
-			 inset.y = ppY;
+			 inset.y = 30.0f * meterRatio;
 			 pumpsGUI.guiTexture.pixelInset = inset;
 			
 			emissRate = PlayerPrefs.GetInt("SeaDensityLevel") < 6 ? 100 : 300;
@@ -281,13 +270,13 @@ public class Wars_ShipController : MonoBehaviour
 					
 				if(chainLength > maxLength && maxLength > 0)
 				{
-					Transform newCham = (Transform)Instantiate(chain,anchorPos.position,Quaternion.identity);
-						  ((Ships_Anchor)lastChain.GetComponent(typeof(Ships_Anchor))).target = newCham;
+					Transform newChain = (Transform)Instantiate(chain,anchorPos.position,Quaternion.identity);
+						  ((Ships_Anchor)lastChain.GetComponent(typeof(Ships_Anchor))).target = newChain;
 						  ((Ships_Anchor)lastChain.GetComponent(typeof(Ships_Anchor))).SontoTarget();
-						  ((Ships_Anchor)newCham.GetComponent(typeof(Ships_Anchor))).target = anchorPos;
+						  ((Ships_Anchor)newChain.GetComponent(typeof(Ships_Anchor))).target = anchorPos;
 					((Ships_Anchor)lastChain.GetComponent(typeof(Ships_Anchor))).maxLength = maxLength;
 					
-					lastChain = newCham;
+					lastChain = newChain;
 					((Ships_Anchor)lastChain.GetComponent(typeof(Ships_Anchor))).StartChain();
 					chainLength = 0;
 					// Each new link is allowed 0.1 less length than the one before, starting at
@@ -530,65 +519,54 @@ public class Wars_ShipController : MonoBehaviour
 		// width plus 20 to its right. Everything is then scaled by meterRatio, and finally both
 		// buttons are moved up by Screen.height minus gapD.
 		var posY = -20 - steerButton[0].guiTexture.pixelInset.height;
-		var iset = steerButton[1].guiTexture.pixelInset;
-			iset.y = posY;
-			steerButton[1].guiTexture.pixelInset = iset;
-		var posY2 = posY;
-		var iset2 = steerButton[0].guiTexture.pixelInset;
-			iset2.y = posY2;
-			steerButton[0].guiTexture.pixelInset = iset2;
+		var inset = steerButton[1].guiTexture.pixelInset;
+			inset.y = posY;
+			steerButton[1].guiTexture.pixelInset = inset;
+		inset = steerButton[0].guiTexture.pixelInset;
+			inset.y = posY;
+			steerButton[0].guiTexture.pixelInset = inset;
 			
 		var posX = 20;
-		var iset3 = steerButton[1].guiTexture.pixelInset;
-			iset3.x = posX;
-			steerButton[1].guiTexture.pixelInset = iset3;
+		inset = steerButton[1].guiTexture.pixelInset;
+			inset.x = posX;
+			steerButton[1].guiTexture.pixelInset = inset;
 		var posX2 = steerButton[1].guiTexture.pixelInset.x + 20 + steerButton[1].guiTexture.pixelInset.width;
-		var iset4 = steerButton[0].guiTexture.pixelInset;
-			iset4.x = posX2;
-			steerButton[0].guiTexture.pixelInset = iset4;
+		inset = steerButton[0].guiTexture.pixelInset;
+			inset.x = posX2;
+			steerButton[0].guiTexture.pixelInset = inset;
 			
-		var i1W = steerButton[0].guiTexture.pixelInset.width * meterRatio;
-		var iset5 = steerButton[0].guiTexture.pixelInset;
-			iset5.width = i1W;
-			steerButton[0].guiTexture.pixelInset = iset5;
-		var i1H = steerButton[0].guiTexture.pixelInset.height * meterRatio;
-		var iset6 = steerButton[0].guiTexture.pixelInset;
-			iset6.height = i1H;
-			steerButton[0].guiTexture.pixelInset = iset6;
-		var i1X = steerButton[0].guiTexture.pixelInset.x * meterRatio;
-		var iset7 = steerButton[0].guiTexture.pixelInset;
-			iset7.x = i1X;
-			steerButton[0].guiTexture.pixelInset = iset7;
-		var i1Y = steerButton[0].guiTexture.pixelInset.y * meterRatio;
-		var iset8 = steerButton[0].guiTexture.pixelInset;
-			iset8.y = i1Y;
-			steerButton[0].guiTexture.pixelInset = iset8;
+		inset = steerButton[0].guiTexture.pixelInset;
+			inset.width = steerButton[0].guiTexture.pixelInset.width * meterRatio;
+			steerButton[0].guiTexture.pixelInset = inset;
+		inset = steerButton[0].guiTexture.pixelInset;
+			inset.height = steerButton[0].guiTexture.pixelInset.height * meterRatio;
+			steerButton[0].guiTexture.pixelInset = inset;
+		inset = steerButton[0].guiTexture.pixelInset;
+			inset.x = steerButton[0].guiTexture.pixelInset.x * meterRatio;
+			steerButton[0].guiTexture.pixelInset = inset;
+		inset = steerButton[0].guiTexture.pixelInset;
+			inset.y = steerButton[0].guiTexture.pixelInset.y * meterRatio;
+			steerButton[0].guiTexture.pixelInset = inset;
 		
-		var s1W = steerButton[1].guiTexture.pixelInset.width * meterRatio;
-		var iset9 = steerButton[1].guiTexture.pixelInset;
-			iset9.width = s1W;
-			steerButton[1].guiTexture.pixelInset = iset9;
-		var s1H = steerButton[1].guiTexture.pixelInset.height * meterRatio;
-		var iset10 = steerButton[1].guiTexture.pixelInset;
-			iset10.height = s1H;
-			steerButton[1].guiTexture.pixelInset = iset10;
-		var s1X = steerButton[1].guiTexture.pixelInset.x * meterRatio;
-		var iset11 = steerButton[1].guiTexture.pixelInset;
-			iset11.x = s1X;
-			steerButton[1].guiTexture.pixelInset = iset11;
-		var s1Y = steerButton[1].guiTexture.pixelInset.y * meterRatio;
-		var iset12 = steerButton[1].guiTexture.pixelInset;
-			iset12.y = s1Y;
-			steerButton[1].guiTexture.pixelInset = iset12;
+		inset = steerButton[1].guiTexture.pixelInset;
+			inset.width = steerButton[1].guiTexture.pixelInset.width * meterRatio;
+			steerButton[1].guiTexture.pixelInset = inset;
+		inset = steerButton[1].guiTexture.pixelInset;
+			inset.height = steerButton[1].guiTexture.pixelInset.height * meterRatio;
+			steerButton[1].guiTexture.pixelInset = inset;
+		inset = steerButton[1].guiTexture.pixelInset;
+			inset.x = steerButton[1].guiTexture.pixelInset.x * meterRatio;
+			steerButton[1].guiTexture.pixelInset = inset;
+		inset = steerButton[1].guiTexture.pixelInset;
+			inset.y = steerButton[1].guiTexture.pixelInset.y * meterRatio;
+			steerButton[1].guiTexture.pixelInset = inset;
 		
-		var i1YG = steerButton[0].guiTexture.pixelInset.y + (Screen.height - gapD);
-		var iset13 = steerButton[0].guiTexture.pixelInset;
-			iset13.y = i1YG;
-			steerButton[0].guiTexture.pixelInset = iset13;
-		var s1YG = steerButton[1].guiTexture.pixelInset.y + (Screen.height - gapD);
-		var iset14 = steerButton[1].guiTexture.pixelInset;
-			iset14.y = s1YG;
-			steerButton[1].guiTexture.pixelInset = iset14;
+		inset = steerButton[0].guiTexture.pixelInset;
+			inset.y = steerButton[0].guiTexture.pixelInset.y + (Screen.height - gapD);
+			steerButton[0].guiTexture.pixelInset = inset;
+		inset = steerButton[1].guiTexture.pixelInset;
+			inset.y = steerButton[1].guiTexture.pixelInset.y + (Screen.height - gapD);
+			steerButton[1].guiTexture.pixelInset = inset;
 	}
 	public virtual void RemoveSteerButton()
 	{
