@@ -73,9 +73,9 @@ public class Ships_Tutorial : MonoBehaviour {
 		// The first pass scales against a 1920×1080 reference, using width on screens narrower
 		// than 16:9 and height otherwise.
 		if(Camera.main.aspect < 1.7777778f)
-			scaleRatios = ((float) (Screen.width)) / 1920f;
+			scaleRatios = Screen.width / 1920f;
 		else
-			scaleRatios = ((float) (Screen.height)) / 1080f;
+			scaleRatios = Screen.height / 1080f;
 		// Re-Size Number
 		Rect mbRect = mb.pixelInset;
 		mbRect.width = mbRect.width * scaleRatios;
@@ -112,9 +112,9 @@ public class Ships_Tutorial : MonoBehaviour {
 
 		//Check Camera Apsect
 		if(Camera.main.aspect < 1.7786459f)
-			scaleRatios = ((float) (Screen.width)) / 1366f;
+			scaleRatios = Screen.width / 1366f;
 		else
-			scaleRatios = ((float) (Screen.height)) / 768f;
+			scaleRatios = Screen.height / 768f;
 
 		ResizeGUI(controlMod[0].guiTexture);
 		ResizeGUI(controlMod[1].guiTexture);
@@ -279,77 +279,63 @@ public class Ships_Tutorial : MonoBehaviour {
 		// mb down to 0.2.
 		if(evenStage[stringNum] == 0){
 			mb.enabled = true;
-			float tempVal0 = 0.77f;
-			Vector3 temp0;
-			temp0 = mb.transform.position;
-			temp0.y = tempVal0;
-			mb.transform.position = temp0;
+			Vector3 mbPos = mb.transform.position;
+			mbPos.y = 0.77f;
+			mb.transform.position = mbPos;
 			tablet.enabled = false;
 			ar.enabled = false;
 			ps.enabled = false;
 			sp.enabled = false;
 		}else if(evenStage[stringNum] == 1){
 			mb.enabled = true;
-			float tempVal1 = 0.77f;
-			Vector3 temp1;
-			temp1 = mb.transform.position;
-			temp1.y = tempVal1;
-			mb.transform.position = temp1;
+			Vector3 mbPos = mb.transform.position;
+			mbPos.y = 0.77f;
+			mb.transform.position = mbPos;
 			tablet.enabled = true;
 			ar.enabled = false;
 			ps.enabled = false;
 			sp.enabled = false;
 		}else if(evenStage[stringNum] == 2){
 			mb.enabled = true;
-			float tempVal2 = 0.77f;
-			Vector3 temp2;
-			temp2 = mb.transform.position;
-			temp2.y = tempVal2;
-			mb.transform.position = temp2;
+			Vector3 mbPos = mb.transform.position;
+			mbPos.y = 0.77f;
+			mb.transform.position = mbPos;
 			tablet.enabled = false;
 			ar.enabled = false;
 			ps.enabled = false;
 			sp.enabled = false;
 		}else if(evenStage[stringNum] == 3){
 			mb.enabled = true;
-			float tempVal3 = 0.77f;
-			Vector3 temp3;
-			temp3 = mb.transform.position;
-			temp3.y = tempVal3;
-			mb.transform.position = temp3;
+			Vector3 mbPos = mb.transform.position;
+			mbPos.y = 0.77f;
+			mb.transform.position = mbPos;
 			tablet.enabled = false;
 			ar.enabled = true;
 			ps.enabled = false;
 			sp.enabled = false;
 		}else if(evenStage[stringNum] == 4){
 			mb.enabled = true;
-			float tempVal4 = 0.77f;
-			Vector3 temp4;
-			temp4 = mb.transform.position;
-			temp4.y = tempVal4;
-			mb.transform.position = temp4;
+			Vector3 mbPos = mb.transform.position;
+			mbPos.y = 0.77f;
+			mb.transform.position = mbPos;
 			tablet.enabled = false;
 			ar.enabled = false;
 			ps.enabled = true;
 			sp.enabled = false;
 		}else if(evenStage[stringNum] == 5){
 			mb.enabled = true;
-			float tempVal5 = 0.77f;
-			Vector3 temp5;
-			temp5 = mb.transform.position;
-			temp5.y = tempVal5;
-			mb.transform.position = temp5;
+			Vector3 mbPos = mb.transform.position;
+			mbPos.y = 0.77f;
+			mb.transform.position = mbPos;
 			tablet.enabled = false;
 			ar.enabled = false;
 			ps.enabled = false;
 			sp.enabled = true;
 		}else if(evenStage[stringNum] == 6){
 			mb.enabled = false;
-			float tempVal6 = 0.2f;
-			Vector3 temp6;
-			temp6 = mb.transform.position;
-			temp6.y = tempVal6;
-			mb.transform.position = temp6;
+			Vector3 mbPos = mb.transform.position;
+			mbPos.y = 0.2f;
+			mb.transform.position = mbPos;
 			tablet.enabled = false;
 			ar.enabled = false;
 			ps.enabled = false;
@@ -362,7 +348,7 @@ public class Ships_Tutorial : MonoBehaviour {
 		// flashTimer wraps every third of a second, and sin(flashTimer·π) makes _input a 0→1→0
 		// pulse used for blinking. fingerTime, by contrast, advances per frame rather than per
 		// second.
-		flashTimer += (((float) 3) * Time.deltaTime);
+		flashTimer += (3 * Time.deltaTime);
 		fingerTime += 2f /60f;
 		if(fingerTime >= 1)
 			fingerTime = 0;
@@ -474,17 +460,13 @@ public class Ships_Tutorial : MonoBehaviour {
 				controlMod[0].gameObject.SetActive(true);
 				controlMod[1].gameObject.SetActive(true);
 
-				float tempVal30 = 1f;
-				Color temp30 = new Color();
-				temp30 = controlMod[1].guiTexture.color;
-				temp30.a = tempVal30;
-				controlMod[1].guiTexture.color = temp30;
+				Color modColor = controlMod[1].guiTexture.color;
+				modColor.a = 1f;
+				controlMod[1].guiTexture.color = modColor;
 
-				float tempVal31 = tempVal30;
-				Color temp31 = new Color();
-				temp31 = controlMod[0].guiTexture.color;
-				temp31.a = tempVal31;
-				controlMod[0].guiTexture.color = temp31;
+				modColor = controlMod[0].guiTexture.color;
+				modColor.a = 1f;
+				controlMod[0].guiTexture.color = modColor;
 
 				// The game is paused while the player picks a control type. Both choices set
 				// timeScale back to 1 before moving on.
@@ -568,17 +550,13 @@ public class Ships_Tutorial : MonoBehaviour {
 				// The target area is centred on the navigation target in x and z only. Its height
 				// is animated separately.
 				if(playerNav.targetPos != null){
-					float tempVal5 = playerNav.targetPos.position.x;
-					Vector3 temp5;
-					temp5 = areaBox.position;
-					temp5.x = tempVal5;
-					areaBox.position = temp5;
+					Vector3 boxPos = areaBox.position;
+					boxPos.x = playerNav.targetPos.position.x;
+					areaBox.position = boxPos;
 
-					float tempVal6 = playerNav.targetPos.position.z;
-					Vector3 temp6;
-					temp6 = areaBox.position;
-					temp6.z = tempVal6;
-					areaBox.position = temp6;
+					boxPos = areaBox.position;
+					boxPos.z = playerNav.targetPos.position.z;
+					areaBox.position = boxPos;
 				}
 				stage ++;
 			}else if(stage == 1){ // Navigation Navigation
@@ -599,32 +577,25 @@ public class Ships_Tutorial : MonoBehaviour {
 				// The area box bobs between 3 and 6 units high with a 2 s period, and it spins at
 				// 8 degrees per second.
 				float _vertical = 4.5f + (1.5f * Mathf.Sin(Time.time * 180f * Mathf.Deg2Rad));
-				Vector3 temp0;
-				temp0 = areaBox.position;
-				temp0.y = _vertical;
-				areaBox.position = temp0;
+				Vector3 boxPos = areaBox.position;
+				boxPos.y = _vertical;
+				areaBox.position = boxPos;
 
-				float tempRot = areaBox.eulerAngles.y + (8 * Time.deltaTime);
-				Vector3 tempEuler;
-				tempEuler = areaBox.eulerAngles;
-				tempEuler.y = tempRot;
-				areaBox.eulerAngles = tempEuler;
+				Vector3 boxAngles = areaBox.eulerAngles;
+				boxAngles.y = areaBox.eulerAngles.y + (8 * Time.deltaTime);
+				areaBox.eulerAngles = boxAngles;
 				// A null targetPos is taken to mean the navigation point has been reached. That
 				// resets the ship, hides the area and pauses the game.
 				if(playerNav.targetPos != null){
 					arrow.LookAt(playerNav.targetPos);
 					if(areaBox != null){
-						float tempVal5 = playerNav.targetPos.position.x;
-						Vector3 temp5;
-						temp5 = areaBox.position;
-						temp5.x = tempVal5;
-						areaBox.position = temp5;
+						boxPos = areaBox.position;
+						boxPos.x = playerNav.targetPos.position.x;
+						areaBox.position = boxPos;
 
-						float tempVal6 = playerNav.targetPos.position.z;
-						Vector3 temp6;
-						temp6 = areaBox.position;
-						temp6.z = tempVal6;
-						areaBox.position = temp6;
+						boxPos = areaBox.position;
+						boxPos.z = playerNav.targetPos.position.z;
+						areaBox.position = boxPos;
 					}
 				}else{
 					areaBox.gameObject.SetActive(false);
@@ -643,17 +614,13 @@ public class Ships_Tutorial : MonoBehaviour {
 			if(stage == 0){
 				confirmButton.guiTexture.enabled = true;
 
-				float tempVal1 = stopPos.x;
-				Vector3 temp1;
-				temp1 = areaBox.position;
-				temp1.x = tempVal1;
-				areaBox.position = temp1;
+				Vector3 boxPos = areaBox.position;
+				boxPos.x = stopPos.x;
+				areaBox.position = boxPos;
 
-				float tempVal2 = stopPos.z;
-				Vector3 temp2;
-				temp2 = areaBox.position;
-				temp2.z = tempVal2;
-				areaBox.position = temp2;
+				boxPos = areaBox.position;
+				boxPos.z = stopPos.z;
+				areaBox.position = boxPos;
 
 				areaBox.renderer.sharedMaterial.SetColor("_TintColor", new Color(0.99215686f, 0.33333333f, 0.33333333f, 0.35f));
 				areaBox.gameObject.SetActive(true);
@@ -686,24 +653,19 @@ public class Ships_Tutorial : MonoBehaviour {
 				}
 				arrow.LookAt(stopPos);
 				float _vertical = 4.5f + (1.5f * Mathf.Sin(Time.time * 180f * Mathf.Deg2Rad));
-				Vector3 temp0;
-				temp0 = areaBox.position;
-				temp0.y = _vertical;
-				areaBox.position = temp0;
+				Vector3 boxPos = areaBox.position;
+				boxPos.y = _vertical;
+				areaBox.position = boxPos;
 
-				float temp5 = areaBox.eulerAngles.y + (8 * Time.deltaTime);
-				Vector3 temp6;
-				temp6 = areaBox.eulerAngles;
-				temp6.y = temp5;
-				areaBox.eulerAngles = temp6;
+				Vector3 boxAngles = areaBox.eulerAngles;
+				boxAngles.y = areaBox.eulerAngles.y + (8 * Time.deltaTime);
+				areaBox.eulerAngles = boxAngles;
 
 				// turnLeft is reused here as the stop-hold timer. The bar fills at turnLeft/6 of
 				// its full width, so 3 s held inside the zone gives a half bar.
-				float tempVal4 = turnLeft / 6 * maxValue;
-				Rect tempRect;
-				tempRect = stopBar.pixelInset;
-				tempRect.width = tempVal4;
-				stopBar.pixelInset = tempRect;
+				Rect barRect = stopBar.pixelInset;
+				barRect.width = turnLeft / 6 * maxValue;
+				stopBar.pixelInset = barRect;
 				// Inside 6 units of stopPos, the timer runs at full rate when the ship is stopped
 				// and at 0.3 rate when it is not. Outside the zone it drains at full rate. The
 				// step ends at 6 s.
