@@ -40,14 +40,14 @@ public class Wars_ShipManager   : MonoBehaviour {
 			// not cut off.
 			if (shipStatus.moveSpeed >= -0.001f && shipStatus.moveSpeed <= 0.001f && shipStatus.moveSpeed != 0 && shipStatus.trueSpeed == 0) shipStatus.moveSpeed = 0;
 		}
-		float motorZ, motorX, propX, propZ, hoseY, hoseX, audioMax, resultZ;
+		float motorYaw, hoseY, hoseX, camLift, turnStep;
 		if (shipStatus.isPlayer) {
 		if (shipStatus.motor != null) {
 			// Deflection scales with the requested angle, e.g. trueTurnAngle 15 of maxTurnAngle 30
 			// with motorMaxan 35 gives 17.5 degrees from rest, negated unless motorInver is set.
-			motorZ = motorY + shipStatus.trueTurnAngle/shipStatus.maxTurnAngle*shipStatus.motorMaxan*(!shipStatus.motorInver ? -1 : 1);
+			motorYaw = motorY + shipStatus.trueTurnAngle/shipStatus.maxTurnAngle*shipStatus.motorMaxan*(!shipStatus.motorInver ? -1 : 1);
 			Vector3 motorAngles = shipStatus.motor.localEulerAngles;
-			motorAngles.y = motorZ;
+			motorAngles.y = motorYaw;
 			shipStatus.motor.localEulerAngles = motorAngles;
 		}
 		if (shipStatus.propeller != null) shipStatus.propeller.Rotate(0, 0, shipStatus.moveSpeed*2);
@@ -59,7 +59,7 @@ public class Wars_ShipManager   : MonoBehaviour {
 			shipStatus.fireHose.parent.localEulerAngles = hoseParentAngles;
 			// Camera pitch comes back in 0 to 360, so looking up reads near 360; subtracting 360
 			// turns, say, 357 into 3 degrees of lift.
-			audioMax = Mathf.Abs(Camera.main.transform.localEulerAngles.x - 360);
+			camLift = Mathf.Abs(Camera.main.transform.localEulerAngles.x - 360);
 			bool hoseLocked = false;
 			// When the auto camera is on and the device reports tilt on all three axes, the hose
 			// is held at a fixed -30 and the camera pitch is ignored.
@@ -80,11 +80,11 @@ public class Wars_ShipManager   : MonoBehaviour {
 			if (!hoseLocked) {
 			// Values above 180 mean the camera pitches the other way, so the hose stays level
 			// instead.
-			audioMax = audioMax <= 180 ? audioMax : 0;
+			camLift = camLift <= 180 ? camLift : 0;
 			
 			// At most 5 degrees of camera lift is used, times 7, giving a hose pitch between 0 and
 			// -35.
-			hoseX = Mathf.Clamp(audioMax, 0, 5)* 7 * -1;
+			hoseX = Mathf.Clamp(camLift, 0, 5)* 7 * -1;
 			Vector3 hoseAngles = shipStatus.fireHose.localEulerAngles;
 			hoseAngles.x = hoseX;
 			shipStatus.fireHose.localEulerAngles = hoseAngles;
@@ -104,8 +104,8 @@ public class Wars_ShipManager   : MonoBehaviour {
 		}
 		// The last factor is the sign of moveSpeed, so reversing swaps the turn direction; at zero
 		// speed it is NaN, which is why the rotation below is skipped then.
-		resultZ = turningForce(shipStatus.moveSpeed,shipStatus.maxSpeed,135,0) * shipStatus.turnAngle/10 * Time.deltaTime * (shipStatus.moveSpeed/Mathf.Abs(shipStatus.moveSpeed));
-		if (Mathf.Abs(shipStatus.moveSpeed/shipStatus.maxSpeed) != 0 && shipStatus.turnAngle != 0) transform.Rotate(0, resultZ, 0);
+		turnStep = turningForce(shipStatus.moveSpeed,shipStatus.maxSpeed,135,0) * shipStatus.turnAngle/10 * Time.deltaTime * (shipStatus.moveSpeed/Mathf.Abs(shipStatus.moveSpeed));
+		if (Mathf.Abs(shipStatus.moveSpeed/shipStatus.maxSpeed) != 0 && shipStatus.turnAngle != 0) transform.Rotate(0, turnStep, 0);
 		// forceRotate decays by its own size each second, so an external spin fades out instead of
 		// lasting.
 		if (!Mathf.Approximately(shipStatus.forceRotate,0)) shipStatus.forceRotate = shipStatus.forceRotate + (-1) * shipStatus.forceRotate * Time.deltaTime;
