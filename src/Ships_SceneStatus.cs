@@ -103,14 +103,12 @@ public class Ships_SceneStatus : UnityEngine.MonoBehaviour {
                 var leftInset = turningBar[0].pixelInset;
                 leftInset.width = sizeNow;
                 turningBar[0].pixelInset = leftInset;
-                var sizeRight = 0;
                 var rightInset = turningBar[1].pixelInset;
-                rightInset.width = sizeRight;
+                rightInset.width = 0;
                 turningBar[1].pixelInset = rightInset;
             }  else  {
-                var sizeLeft = 0;
                 var leftInset = turningBar[0].pixelInset;
-                leftInset.width = sizeLeft;
+                leftInset.width = 0;
                 turningBar[0].pixelInset = leftInset;
                 var sizeNow = UnityEngine.Mathf.Clamp01(playStatus.turnAngle / playStatus.maxTurnAngle) * turnBarValue;
                 var rightInset = turningBar[1].pixelInset;
@@ -274,9 +272,9 @@ public class Ships_SceneStatus : UnityEngine.MonoBehaviour {
         // and roll are kept. Turn angles and speed are zeroed so nothing carries over from a
         // previous run.
         playerShip.position = levelPos[chose].position;
-        var asd = playerShip.eulerAngles;
-        asd.y = levelPos[chose].eulerAngles.y;
-        playerShip.eulerAngles = asd;
+        var shipAngles = playerShip.eulerAngles;
+        shipAngles.y = levelPos[chose].eulerAngles.y;
+        playerShip.eulerAngles = shipAngles;
         playerShip.GetComponent<Wars_ShipStatus>().turnAngle = playerShip.GetComponent<Wars_ShipStatus>().trueTurnAngle = 0;
         playerShip.GetComponent<Wars_ShipStatus>().moveSpeed = 0;
         playerShip.GetComponent<Wars_ShipController>().SetSpeed(0);
