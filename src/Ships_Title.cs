@@ -75,9 +75,9 @@ public class Ships_Title : MonoBehaviour {
         // Two scale passes: this one, against a 1920x1080 base, sizes only the message box, its
         // text and the shop/close buttons. 16:9 and wider scales by height, narrower by width.
         if(Camera.main.aspect < 1.77777779f) {
-            scaleRatios = (float)Screen.width / 1920.0f;
+            scaleRatios = Screen.width / 1920.0f;
         } else {
-            scaleRatios = (float)Screen.height / 1080.0f;
+            scaleRatios = Screen.height / 1080.0f;
         }
 
         ResizeGUI(guis[2]);
@@ -92,20 +92,20 @@ public class Ships_Title : MonoBehaviour {
         // The second pass, against a 1366x768 base, replaces the first for every later ResizeGUI
         // call. It must come after the message widgets are sized.
         if(Camera.main.aspect < 1.77864587f) {
-            scaleRatios = (float)Screen.width / 1366.0f;
+            scaleRatios = Screen.width / 1366.0f;
         } else {
-            scaleRatios = (float)Screen.height / 768.0f;
+            scaleRatios = Screen.height / 768.0f;
         }
 
         // Awake is called by hand so the credits button is set up before its inset is stretched.
         // The extra 2 px on each side leave no gap at the screen edge.
         credits.Awake();
         Rect _pixeInset = credits.guiTexture.pixelInset;
-        _pixeInset.width = (float)Screen.width + 2.0f;
+        _pixeInset.width = Screen.width + 2.0f;
         credits.guiTexture.pixelInset = _pixeInset;
 
         _pixeInset = credits.guiTexture.pixelInset;
-        _pixeInset.height = (float)Screen.height + 2.0f;
+        _pixeInset.height = Screen.height + 2.0f;
         credits.guiTexture.pixelInset = _pixeInset;
 
         credits.gameObject.SetActive(false);
@@ -140,7 +140,7 @@ public class Ships_Title : MonoBehaviour {
         options[1].guiTexture.pixelInset = _pixeInset;
 
         // Sea density is an integer 0..8. Level 4 places the knob at the middle of the track.
-        _startPoint = (float)(PlayerPrefs.GetInt("SeaDensityLevel") / 8.0f) * (options[0].maxValue - options[0].minValue) + options[0].minValue;
+        _startPoint = (PlayerPrefs.GetInt("SeaDensityLevel") / 8.0f) * (options[0].maxValue - options[0].minValue) + options[0].minValue;
         _pixeInset = options[2].guiTexture.pixelInset;
         _pixeInset.x = _startPoint;
         options[2].guiTexture.pixelInset = _pixeInset;
@@ -154,7 +154,7 @@ public class Ships_Title : MonoBehaviour {
             ResizeGUI(selectGUI[i].guiTexture);
             // Menu entries are stacked downward 70 scaled px apart, each below its authored
             // position.
-            _startPoint = selectGUI[i].guiTexture.pixelInset.y - ((float)i * 70.0f * scaleRatios);
+            _startPoint = selectGUI[i].guiTexture.pixelInset.y - (i * 70.0f * scaleRatios);
             _pixeInset = selectGUI[i].guiTexture.pixelInset;
             _pixeInset.y = _startPoint;
             selectGUI[i].guiTexture.pixelInset = _pixeInset;
