@@ -45,11 +45,11 @@ public class Wars_Hitbox : MonoBehaviour {
 			// Holds the sign of moveSpeed: 1 going forward, -1 going backward, 0 when stopped.
 			float moveDegree = mainStatus.moveSpeed != 0 ? (mainStatus.moveSpeed/ Mathf.Abs(mainStatus.moveSpeed)) : 0;
 			
-			Vector3 tmp_vec = new Vector3(collide.contacts[0].point.x,0,collide.contacts[0].point.z);
-			tmp_vec = tmp_vec - transform.root.position;
+			Vector3 toContact = new Vector3(collide.contacts[0].point.x,0,collide.contacts[0].point.z);
+			toContact = toContact - transform.root.position;
 			// Positive when the contact point lies in front of the ship's root and negative when
 			// it lies behind.
-			float direction = Vector3.Dot(transform.root.forward, (tmp_vec.normalized));
+			float direction = Vector3.Dot(transform.root.forward, (toContact.normalized));
 			
 			// Movement with the same sign as direction stops the ship. The opposite sign pushes it
 			// out along the contact ray.
@@ -66,11 +66,10 @@ public class Wars_Hitbox : MonoBehaviour {
 				ray.origin = collide.contacts[0].point;
 				ray.direction = Vector3.Normalize(collide.contacts[0].point - transform.root.position);
 				
-				float tmp = 0;
-				Vector3 tmp_2 = ray.direction;
+				Vector3 flatDir = ray.direction;
 				// Flattens the ray so the push stays horizontal.
-				tmp_2.y = tmp;
-				ray.direction=tmp_2;
+				flatDir.y = 0;
+				ray.direction=flatDir;
 				
 				
 				RaycastHit rayHit;
@@ -147,30 +146,30 @@ public class Wars_Hitbox : MonoBehaviour {
 		  mainStatus.moveSpeed = mainStatus.moveSpeed + mainStatus.moveSpeed*dotProduct*0.5f;
 
 //turning force
-			Vector3 tmp_vecPart = transform.root.InverseTransformPoint(collide.contacts[0].point); //convert it in local space
+			Vector3 localContact = transform.root.InverseTransformPoint(collide.contacts[0].point); //convert it in local space
 			float hitPointDir = 0;
 			
 			// Points exactly on a local axis leave hitPointDir at 0, so no turn is applied.
-			if (tmp_vecPart.x >0 && tmp_vecPart.z >0) 
+			if (localContact.x >0 && localContact.z >0) 
 			{
 			  hitPointDir= -1;//at the right top
 			}  
-			else if (tmp_vecPart.x <0 && tmp_vecPart.z >0) 
+			else if (localContact.x <0 && localContact.z >0) 
 			{
 			  hitPointDir = 1;//at the left top
 			}
-			else if (tmp_vecPart.x <0 && tmp_vecPart.z <0) 
+			else if (localContact.x <0 && localContact.z <0) 
 			{
 			  hitPointDir= -1;//at the left bottom
 			}
-			else if (tmp_vecPart.x >0 && tmp_vecPart.z <0) 
+			else if (localContact.x >0 && localContact.z <0) 
 			{//right-bottom
 			  hitPointDir =1; 
 			}
 			
 			// Multiplying by the move sign reverses the turn when the ship goes backward and
 			// removes it when stopped.
-			hitPointDir = hitPointDir*moveDegreeMain;//keep direction left,as default, do not normalize tmp_vec! 
+			hitPointDir = hitPointDir*moveDegreeMain;//keep direction left,as default, do not normalize toContact! 
 			float steeringPower = Vector3.Angle(transform.root.forward, Vector3.Cross(new Vector3(collide.contacts[0].normal.x,0,collide.contacts[0].normal.z),new Vector3(0, hitPointDir ,0)));
 			
 			if (!mainStatus.bigShip)//exhibit warship's heavy steering
