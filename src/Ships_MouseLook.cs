@@ -315,12 +315,6 @@ public class Ships_MouseLook : MonoBehaviour
         }
         if (dragGUI != null)
         {
-            int newAlpha;
-            Color temp_color;
-            float lerpMapX;
-            Rect guiPix;
-            float lerpMapY;
-            Rect guiPiy;
             if (Input.acceleration.x != 0)
                 if (Input.acceleration.z != 0)
                     if (Input.acceleration.y != 0)
@@ -328,18 +322,15 @@ public class Ships_MouseLook : MonoBehaviour
                         // The drag overlay is only created on tilt devices. It is made invisible
                         // and stretched 2 pixels past the screen.
                         dragGUI = (Ships_Drag) ((GameObject) UnityEngine.Object.Instantiate(dragGUI.gameObject, new Vector3(0, 0, -2), Quaternion.identity)).GetComponent(typeof(Ships_Drag));
-                        newAlpha = 0;
-                        temp_color = dragGUI.guiTexture.color;
-                        temp_color.a = newAlpha;
-                        dragGUI.guiTexture.color = temp_color;
-                        lerpMapX = Screen.width + 2;
-                        guiPix = dragGUI.guiTexture.pixelInset;
-                        guiPix.width = lerpMapX;
-                        dragGUI.guiTexture.pixelInset = guiPix;
-                        lerpMapY = Screen.height + 2;
-                        guiPiy = dragGUI.guiTexture.pixelInset;
-                        guiPiy.height = lerpMapY;
-                        dragGUI.guiTexture.pixelInset = guiPiy;
+                        Color dragColor = dragGUI.guiTexture.color;
+                        dragColor.a = 0;
+                        dragGUI.guiTexture.color = dragColor;
+                        Rect dragInset = dragGUI.guiTexture.pixelInset;
+                        dragInset.width = Screen.width + 2;
+                        dragGUI.guiTexture.pixelInset = dragInset;
+                        dragInset = dragGUI.guiTexture.pixelInset;
+                        dragInset.height = Screen.height + 2;
+                        dragGUI.guiTexture.pixelInset = dragInset;
                     }
         }
         camStart = true;
