@@ -31,16 +31,16 @@ public class Ships_OptionDrag : MonoBehaviour
             guiTexture.pixelInset = _pixelInset;
             if (guiTexture.pixelInset.x > maxValue)
             {
-                var _pixelInset2 = guiTexture.pixelInset;
-                _pixelInset2.x = maxValue;
-                guiTexture.pixelInset = _pixelInset2;
+                _pixelInset = guiTexture.pixelInset;
+                _pixelInset.x = maxValue;
+                guiTexture.pixelInset = _pixelInset;
             }
 
             if (guiTexture.pixelInset.x < minValue)
             {
-                var _pixelInset3 = guiTexture.pixelInset;
-                _pixelInset3.x = minValue;
-                guiTexture.pixelInset = _pixelInset3;
+                _pixelInset = guiTexture.pixelInset;
+                _pixelInset.x = minValue;
+                guiTexture.pixelInset = _pixelInset;
             }
 
             // Maps the clamped position to 0..1, e.g. min 100, max 300, x 150 gives 0.25. Equal
