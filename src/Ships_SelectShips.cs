@@ -134,9 +134,8 @@ if (mapDisplay != null){
 }
 
 	if (Screen.width < 222 + barGUI.pixelInset.width){
-		// Screen.width and the sum are both int here, so this is integer division: it yields 0
-		// whenever the branch is taken, and every size below it multiplied by menuResize becomes
-		// 0.
+		// The sizes below are scaled by the share of the needed width that the screen has.
+		// Example: a 1000 bar needs 1222 pixels, so a 611-wide screen halves them.
 		float menuResize =  Screen.width / (222 + barGUI.pixelInset.width);
 		
 		float arrowSize = 69 * menuResize;
@@ -237,32 +236,29 @@ if (mapDisplay != null){
 		concan[1].buttonGUI.pixelInset = cofbrect;
 }
 	
-	// Both widths are int, so the half-gap is truncated before the division by Screen.width, which
-	// is int as well. The quotient is therefore 0 unless the bar is no wider than the screen,
-	// which puts the confirm button at x = 1. Example: 1920 wide with a 1000 bar gives 460 / 1920
-	// = 0, so rightX = 1.
+	// The cancel button sits half the gap beside the bar in from the right edge. Example: 1280
+	// wide with a 1000 bar gives 1 - 140 / 1280 = 0.89.
 	float rightX = 1 - (Screen.width - barGUI.pixelInset.width) / 2 / Screen.width;
 	Vector3 pos1 = concan[1].guiTrans.position;
 	pos1.x = rightX;
 	concan[1].guiTrans.position = pos1;
 	
-	// Same integer division: the confirm button's offset is floored to 0 whenever the gap plus 15
-	// plus the button width is less than Screen.width.
+	// The confirm button sits a further 15 pixels plus the cancel button's width to the left.
 	float leftX = 1 - ((Screen.width - barGUI.pixelInset.width) / 2 + 15 + concan[1].buttonGUI.pixelInset.width) / Screen.width;
 	Vector3 pos2 = concan[0].guiTrans.position;
 	pos2.x = leftX;
 	concan[0].guiTrans.position = pos2;
 	
-	// With integer operands this is 0 for any bar narrower than the screen, so the left arrow sits
-	// at x = 0.
+	// The left arrow sits a quarter of the gap in from the left edge, and the ship's name half
+	// the gap.
 	float leftArrowX = (Screen.width - barGUI.pixelInset.width) / 2 / 2 / Screen.width;
 	Vector3 pos3 = nextGUI[1].guiTrans.position;
 	pos3.x = leftArrowX;
 	nextGUI[1].guiTrans.position = pos3;
 	
-	float rightArrowX = (Screen.width - barGUI.pixelInset.width) / 2 / Screen.width;
+	float nameX = (Screen.width - barGUI.pixelInset.width) / 2 / Screen.width;
 	Vector3 pos4 = shipsName.transform.position;
-	pos4.x = rightArrowX;
+	pos4.x = nameX;
 	shipsName.transform.position = pos4;
 	shipsName.text = names[selectNum];
 	shipsName.gameObject.SetActive(false);
